@@ -301,7 +301,7 @@ namespace BridaTra
             for (int i = 0; i < pageCount; i++)
             {
                 //Avis image file name
-                string imagePath = OCRSettings.settings.OutputDocPath + @"\" + OutputfileName + "_Page" + (i + 1) + ".png";
+                string imagePath = OCRSettings.settings.OutputDocPath + "/" + OutputfileName + "_Page" + (i + 1) + ".png";
                 //Convert page into Image
                 converter.ConvertPdfPageToImage(imagePath, i + 1);
 

@@ -197,7 +197,7 @@ namespace BridaTra
             {
                 // Each page becomes a PNG in the output folder named after the PDF and the 1-based
                 // page number, and is deleted after recognition.
-                string outfile = OCRSettings.settings.OutputDocPath + @"\" + filenamewothext + "_Page" + (pgno + 1) + ".png";
+                string outfile = OCRSettings.settings.OutputDocPath + "/" + filenamewothext + "_Page" + (pgno + 1) + ".png";
                 info.ConvertPdfPageToImage(outfile, (pgno + 1));
                 
                 if (File.Exists(outfile))

@@ -407,11 +407,11 @@ namespace BridaTra
             {
                 // The first page is rendered as a PNG named after the PDF in the output folder,
                 // then read by Tesseract with English data from the "tessdata" folder.
-                string newFileOutput = OCRSettings.settings.OutputDocPath + "\\" + newFileNameWOExt + ".png";
+                string newFileOutput = OCRSettings.settings.OutputDocPath + "/" + newFileNameWOExt + ".png";
                 pdf.ConvertPdfPageToImage(newFileOutput, 1);
                 if (File.Exists(newFileOutput))
                 {
-                    using (var engine = new Tesseract.TesseractEngine(@"tessdata", "eng", Tesseract.EngineMode.TesseractAndCube))
+                    using (var engine = new Tesseract.TesseractEngine(@"tessdata", "eng", Tesseract.EngineMode.TesseractAndLstm))
                     {
                         using (Pix pix = Pix.LoadFromFile(newFileOutput))
                         {

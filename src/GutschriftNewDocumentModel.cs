@@ -301,13 +301,13 @@ namespace BridaTra
       {
         // The PNG is named after the PDF, so two PDFs with the same base name in different folders
         // would write to the same image file.
-        string OutputDocPath = OCRSettings.settings.OutputDocPath + @"\" + fileShortName + ".png";
+        string OutputDocPath = OCRSettings.settings.OutputDocPath + "/" + fileShortName + ".png";
         PdfToImageConvertor.ConvertPdfPageToImage(OutputDocPath, 1);
         if (File.Exists(OutputDocPath))
         {
           // Expects the "eng" language data in a relative tessdata folder, resolved against the
           // current working directory.
-          using (var tesseract = new TesseractEngine(@"tessdata", "eng", EngineMode.TesseractAndCube))
+          using (var tesseract = new TesseractEngine(@"tessdata", "eng", EngineMode.TesseractAndLstm))
           {
             using (var img = Pix.LoadFromFile(OutputDocPath))
             {

@@ -28,7 +28,7 @@ namespace BridaTra
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OCRFormAvis));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OCRFormAvisNew));
             Cyotek.GhostScript.PdfConversion.Pdf2ImageSettings pdfImageBox_Settings = new Cyotek.GhostScript.PdfConversion.Pdf2ImageSettings();
             this.btnStart = new System.Windows.Forms.Button();
             this.btnStop = new System.Windows.Forms.Button();

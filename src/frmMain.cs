@@ -21,6 +21,12 @@ namespace BridaTra
         private ToolStripMenuItem datenToolStripMenuItem;
         private ToolStripMenuItem startvorgangToolStripMenuItem;
         private ToolStripMenuItem dataModificationToolStripMenuItem;
+        private ToolStripMenuItem avisOcrToolStripMenuItem;
+        private ToolStripMenuItem reportToolStripMenuItem;
+        private ToolStripMenuItem rechnungsstellungToolStripMenuItem;
+        private ToolStripMenuItem iblReportToolStripMenuItem;
+        private ToolStripMenuItem buchhaltungToolStripMenuItem;
+        private ToolStripMenuItem varianceToolStripMenuItem;
         /// <summary>
         /// Filled in Load. frmProcess reads it, so processing depends on this form having loaded
         /// first.
@@ -42,6 +48,42 @@ namespace BridaTra
             processForm.ShowDialog();
 
 
+        }
+
+        private void avisOcrToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new OCRFormAvisNew());
+        }
+
+        private void reportToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmReport());
+        }
+
+        private void rechnungsstellungToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmReportRechnungsstellung());
+        }
+
+        private void iblReportToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmIBLReport());
+        }
+
+        private void buchhaltungToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmBuchhaltung());
+        }
+
+        private void varianceToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmReportVariance());
+        }
+
+        private void ShowChild(Form form)
+        {
+            form.MdiParent = this;
+            form.Show();
         }
 
         private void frmMain_Load(object sender, EventArgs e)
@@ -89,6 +131,12 @@ namespace BridaTra
             this.datenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.startvorgangToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.dataModificationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.avisOcrToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.reportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.rechnungsstellungToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.iblReportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.buchhaltungToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.varianceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -114,6 +162,12 @@ namespace BridaTra
             // 
             this.datenToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.startvorgangToolStripMenuItem,
+            this.avisOcrToolStripMenuItem,
+            this.reportToolStripMenuItem,
+            this.rechnungsstellungToolStripMenuItem,
+            this.iblReportToolStripMenuItem,
+            this.buchhaltungToolStripMenuItem,
+            this.varianceToolStripMenuItem,
             this.dataModificationToolStripMenuItem});
             this.datenToolStripMenuItem.Name = "datenToolStripMenuItem";
             this.datenToolStripMenuItem.Size = new System.Drawing.Size(43, 20);
@@ -125,6 +179,48 @@ namespace BridaTra
             this.startvorgangToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
             this.startvorgangToolStripMenuItem.Text = "Start Process";
             this.startvorgangToolStripMenuItem.Click += new System.EventHandler(this.startvorgangToolStripMenuItem_Click);
+            // 
+            // avisOcrToolStripMenuItem
+            // 
+            this.avisOcrToolStripMenuItem.Name = "avisOcrToolStripMenuItem";
+            this.avisOcrToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.avisOcrToolStripMenuItem.Text = "Avis OCR";
+            this.avisOcrToolStripMenuItem.Click += new System.EventHandler(this.avisOcrToolStripMenuItem_Click);
+            // 
+            // reportToolStripMenuItem
+            // 
+            this.reportToolStripMenuItem.Name = "reportToolStripMenuItem";
+            this.reportToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.reportToolStripMenuItem.Text = "Report";
+            this.reportToolStripMenuItem.Click += new System.EventHandler(this.reportToolStripMenuItem_Click);
+            // 
+            // rechnungsstellungToolStripMenuItem
+            // 
+            this.rechnungsstellungToolStripMenuItem.Name = "rechnungsstellungToolStripMenuItem";
+            this.rechnungsstellungToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.rechnungsstellungToolStripMenuItem.Text = "Rechnungsstellung";
+            this.rechnungsstellungToolStripMenuItem.Click += new System.EventHandler(this.rechnungsstellungToolStripMenuItem_Click);
+            // 
+            // iblReportToolStripMenuItem
+            // 
+            this.iblReportToolStripMenuItem.Name = "iblReportToolStripMenuItem";
+            this.iblReportToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.iblReportToolStripMenuItem.Text = "IBL Report";
+            this.iblReportToolStripMenuItem.Click += new System.EventHandler(this.iblReportToolStripMenuItem_Click);
+            // 
+            // buchhaltungToolStripMenuItem
+            // 
+            this.buchhaltungToolStripMenuItem.Name = "buchhaltungToolStripMenuItem";
+            this.buchhaltungToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.buchhaltungToolStripMenuItem.Text = "Buchhaltung";
+            this.buchhaltungToolStripMenuItem.Click += new System.EventHandler(this.buchhaltungToolStripMenuItem_Click);
+            // 
+            // varianceToolStripMenuItem
+            // 
+            this.varianceToolStripMenuItem.Name = "varianceToolStripMenuItem";
+            this.varianceToolStripMenuItem.Size = new System.Drawing.Size(169, 22);
+            this.varianceToolStripMenuItem.Text = "Variance";
+            this.varianceToolStripMenuItem.Click += new System.EventHandler(this.varianceToolStripMenuItem_Click);
             // 
             // dataModificationToolStripMenuItem
             // 

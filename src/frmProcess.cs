@@ -62,8 +62,8 @@ namespace BridaTra
                 return;
             }
             // tempPath is joined by plain concatenation, so the configured value must end with a
-            // backslash.
-            string strWorkDir = frmMain.settings.tempPath + @"ocr\";
+            // path separator.
+            string strWorkDir = frmMain.settings.tempPath + @"ocr/";
             foreach (string fileName in arrFiles)
             {
                 string strPDFFileName = Path.GetFileName(fileName);
@@ -84,7 +84,7 @@ namespace BridaTra
                     //only one page will be processed for gutschrift
                     if (intCounter == 1)
                     {
-                        string strPageOut = strWorkFolder + @"\" + strFileNameWithoutPath + @".png";
+                        string strPageOut = strWorkFolder + "/" + strFileNameWithoutPath + @".png";
                         obj.ConvertPdfPageToImage(strPageOut, 1);
                         if (File.Exists(strPageOut))
                         {
@@ -225,7 +225,7 @@ namespace BridaTra
                     tableAvis.Columns.Add("pagenumber");
                     for (int counter = 0; counter < intCounter; counter++)
                     {
-                        string strPageOut = strWorkFolder + @"\" + strFileNameWithoutPath + @"_Page" + (counter + 1).ToString() + ".png";
+                        string strPageOut = strWorkFolder + "/" + strFileNameWithoutPath + @"_Page" + (counter + 1).ToString() + ".png";
                         obj.ConvertPdfPageToImage(strPageOut, counter + 1);
                         if (File.Exists(strPageOut))
                         {

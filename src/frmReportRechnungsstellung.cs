@@ -126,7 +126,7 @@ namespace BridaTra
                 String reportName = "CYSATIXRechnungsstellung";
                 String outputFile = this.fldOutputPath.SelectedPath + "\\" + reportName + "_" + DateTime.Now.ToString("yyyy-MM-dd")
                     + "_period_" + dtStartDate.Value.ToString("yyyy-MM-dd") + "_" + dtEndDate.Value.ToString("yyyy-MM-dd") + ".txt";
-                DataTable dataForReport = con.getInvoiceDataForReportForPeriodIgnoreKontoauszugCYSATIX(this.dtStartDate.Value, this.dtEndDate.Value);
+                DataTable dataForReport = con.getInvoiceDataForReportForPeriodIgnoreKontoauszugALD(this.dtStartDate.Value, this.dtEndDate.Value);
                 using (StreamWriter outputFileData = File.CreateText(outputFile))
                 {
                     String columns = "";
