@@ -1,6 +1,6 @@
 // Stand-in for the Cyotek.GhostScript.PdfConversion library (not served by any registry).
 // It hands the work on to Debian's ghostscript (the "gs" program): page count and one page
-// rendered to PNG at the set resolution.
+// rendered to PNG at the set resolution, anti-aliased (without it OCR misreads letters).
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -59,7 +59,7 @@ namespace Cyotek.GhostScript.PdfConversion
         public void ConvertPdfPageToImage(string outputFileName, int pageNumber)
         {
             RunGhostScript(string.Format(CultureInfo.InvariantCulture,
-                "-q -dSAFER -dBATCH -dNOPAUSE -sDEVICE=png16m -r{0} -dFirstPage={1} -dLastPage={1} -sOutputFile=\"{2}\" \"{3}\"",
+                "-q -dSAFER -dBATCH -dNOPAUSE -sDEVICE=png16m -dTextAlphaBits=4 -dGraphicsAlphaBits=4 -r{0} -dFirstPage={1} -dLastPage={1} -sOutputFile=\"{2}\" \"{3}\"",
                 Settings.Dpi, pageNumber, LocalPath(outputFileName), LocalPath(PdfFileName)));
         }
 
