@@ -465,7 +465,7 @@ namespace BridaTra
                                                 {
                                                     if (temp != null && temp.Contains("Gesamt"))
                                                     {
-                                                        string name = OCRSettings.settings.OutputDocPath + @"\" + "Summary.txt";
+                                                        string name = OCRSettings.settings.OutputDocPath + "/" + "Summary.txt";
                                                         while (temp.Contains("  "))
                                                             temp = temp.Replace("  ", " ");
 

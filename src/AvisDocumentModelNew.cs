@@ -402,7 +402,7 @@ namespace BridaTra
                                                     {
                                                         if (line != null && line.Contains("Gesamt"))
                                                         {
-                                                            string summaryFile = OCRSettings.settings.OutputDocPath + "\\Summary.txt";
+                                                            string summaryFile = OCRSettings.settings.OutputDocPath + "/Summary.txt";
 
                                                             // Double spaces are collapsed so the word before
                                                             // "EUR" is the total; with "Gesamt-Summe 1.234,56

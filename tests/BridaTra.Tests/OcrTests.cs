@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -74,6 +75,53 @@ namespace BridaTra.Tests
         }
 
         [Fact]
+        public void CorrectedTempGutschriftIsMovedIntoInvoices()
+        {
+            AccessDbConnector db = TestDatabase.Create();
+            string[] lines = (string[])Gutschrift.Clone();
+            lines[4] = "91008430799999/T10002080888/999-ALD-25";
+            var doc = new GutschriftNewDocumentModel();
+            doc.Process(MakePdf(Input, "gutschrift-999", lines));
+            Assert.False(doc.ValidCostCenter);
+            Assert.False(doc.ValidDocument);
+
+            db.InsertInvoiceTempRecord(doc.GetInvoiceTempData());
+            Assert.Single(db.getInvoiceTempDocuments());
+            // The clerk puts a configured cost centre into the temp row.
+            Run("sqlite3", OCRSettings.settings.DBPath, "update InvoicesTemp set Kostenstelle = '520';");
+            Assert.Empty(db.getInvoiceTempDocuments());
+
+            Assert.Equal(0, db.getNumInvoiceTempRecords());
+            DataRow invoice = db.getInvoiceByNumber("5100000123").Rows.Cast<DataRow>().Single();
+            Assert.Equal("3000000123 4711000001 520 1234.5", string.Join(" ", invoice["SAPNummer"], invoice["Bestellnummer"],
+                invoice["Kostenstelle"], ((double)invoice["NettoSumme"]).ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            Assert.Equal(new DateTime(2024, 3, 5), invoice["Datum"]);
+        }
+
+        [Fact]
+        public void AvisIsReadIntoNumberDateRowsAndTotalAndIsADuplicateOnceBooked()
+        {
+            AccessDbConnector db = TestDatabase.Create();
+            string pdf = MakePdf(Input, "avis", AvisRows.Concat(AvisTotal).ToArray());
+            var avis = new AvisDocumentModelNew();
+            avis.Process(pdf);
+
+            Assert.Equal("123456", avis.AvisNumber);
+            Assert.Equal("15.03.2024", avis.AvisDate);
+            Assert.Equal(new[] { "5100000123 250.00 1 True", "5100000124 500.00 1 True" },
+                avis.AvisTable.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["invoicenumber"], r["amount"], r["pagenumber"], r["isvalid"])));
+            Assert.Equal(750, avis.GesamtSumme);
+            Assert.True(avis.ValidDocument, avis.errorMsg);
+            Assert.Contains("123456\tGesamt-Summe 750,00 EUR", File.ReadAllText(OCRSettings.settings.OutputDocPath + "Summary.txt"));
+
+            db.InsertBookingRecord(avis.GetBookingData());
+            var again = new AvisDocumentModelNew();
+            again.Process(pdf);
+            Assert.False(again.ValidDocument);
+            Assert.Equal("Duplicate Avis number", again.errorMsg);
+        }
+
+        [Fact]
         public void StartProcessWritesEachPagesImageAndCleanedText()
         {
             string folder = NewFolder(Input + "process/");
@@ -132,17 +180,22 @@ namespace BridaTra.Tests
                 ps.Append("showpage\n");
             }
             string pdf = folder + name + ".pdf";
-            var gs = new ProcessStartInfo("gs", "-q -dSAFER -dBATCH -dNOPAUSE -sDEVICE=pdfwrite -sOutputFile=" + pdf + " -");
-            gs.UseShellExecute = false;
-            gs.RedirectStandardInput = true;
-            using (Process process = Process.Start(gs))
+            Run("gs", "-q -dSAFER -dBATCH -dNOPAUSE -sDEVICE=pdfwrite -sOutputFile=" + pdf + " -", ps.ToString());
+            return pdf;
+        }
+
+        private static void Run(string program, string arguments, string input)
+        {
+            var info = new ProcessStartInfo(program, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardInput = true;
+            using (Process process = Process.Start(info))
             {
-                process.StandardInput.Write(ps.ToString());
+                process.StandardInput.Write(input);
                 process.StandardInput.Close();
                 process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);
             }
-            return pdf;
         }
 
         private static string NewFolder(string folder)
