@@ -6,7 +6,6 @@ namespace BridaTra.Properties
     internal class Resources
     {
         private static System.Resources.ResourceManager resourceMan;
-        private static System.Globalization.CultureInfo resourceCulture;
 
         internal static System.Resources.ResourceManager ResourceManager
         {
@@ -20,47 +19,47 @@ namespace BridaTra.Properties
 
         internal static System.Drawing.Bitmap zone
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("zone", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("zone"); }
         }
 
         internal static System.Drawing.Bitmap image_resize_actual
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("image_resize_actual", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("image_resize_actual"); }
         }
 
         internal static System.Drawing.Bitmap magnifier_zoom_fit
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_fit", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_fit"); }
         }
 
         internal static System.Drawing.Bitmap magnifier_zoom_in
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_in", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_in"); }
         }
 
         internal static System.Drawing.Bitmap magnifier_zoom_out
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_out", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("magnifier_zoom_out"); }
         }
 
         internal static System.Drawing.Bitmap control_double_180
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_double_180", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_double_180"); }
         }
 
         internal static System.Drawing.Bitmap control_180
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_180", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_180"); }
         }
 
         internal static System.Drawing.Bitmap control
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control"); }
         }
 
         internal static System.Drawing.Bitmap control_double
         {
-            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_double", resourceCulture); }
+            get { return (System.Drawing.Bitmap)ResourceManager.GetObject("control_double"); }
         }
     }
 }
