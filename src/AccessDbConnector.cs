@@ -578,6 +578,7 @@ namespace BridaTra
                 {
                     List<BookingData> bData = newDoc.GetBookingData();
                     InsertBookingRecord(bData);
+                    deleteTempAvisbyAvisNummer(newDoc.AvisNumber, newDoc.PDFFilePath);
 
                 }
                 else
@@ -615,6 +616,7 @@ namespace BridaTra
                 {
                     List<BookingData> bData = newDoc.GetBookingData();
                     InsertBookingRecord(bData);
+                    deleteTempAvisbyAvisNummer(newDoc.AvisNumber, newDoc.PDFFilePath);
 
                 }
                 else

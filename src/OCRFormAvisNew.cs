@@ -277,6 +277,7 @@ namespace BridaTra
 
                 }
             }
+            dgAvis.Invalidate();
             if (!allRowsValid)
             {
                 txtRefNummer.BackColor = Color.Red;

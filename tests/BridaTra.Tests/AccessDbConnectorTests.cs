@@ -163,7 +163,7 @@ namespace BridaTra.Tests
         [Fact]
         public void AvisTempRowsOfSoundAdvicesAreBookedAndFlaggedOnesListed()
         {
-            AccessDbConnector con = TestDatabase.Create(Invoice + "('10000001','2000000001','2024-03-05',300,100,null,null),('10000002','2000000002','2024-03-06',300,50,null,null);");
+            AccessDbConnector con = TestDatabase.Create(Invoice + "('10000001','2000000001','2024-03-05',300,100,null,null),('10000002','2000000002','2024-03-06',300,50,null,null),('10000004','2000000004','2024-03-06',300,10,null,null);");
             con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("123456", "10000001", "119.00", true), AvisRow("123456", "10000002", "59.50", true),
                 AvisRow("123457", "10000003", "10.00", false) });
             Assert.Equal(3, con.getNumAvisTempRecords());
@@ -171,8 +171,13 @@ namespace BridaTra.Tests
             Assert.Equal(new[] { "1|123456|10000001|" + March10 + "|119||True", "2|123456|10000002|" + March10 + "|59.5||True" },
                 Rows(con.getBookingRecords("123456")));
             Assert.Equal(new object[] { 123456L, 59.5 }, Values(con.getInvoiceByNumber("10000002"), "AvisNummer", "Aviswert"));
-            // The older model finds the booked advice a duplicate now.
-            Assert.Equal(new[] { "Duplicate Avis number", "" }, con.getAvisTempDocuments().Select(avis => avis.errorMsg));
+            // Booked advices leave the temp table: only the flagged one is listed again, by either model.
+            Assert.Equal(1, con.getNumAvisTempRecords());
+            Assert.Equal("123457", Assert.Single(con.getAvisTempDocumentsNew()).AvisNumber);
+            con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("123458", "10000004", "11.90", true) });
+            Assert.Equal("123457", Assert.Single(con.getAvisTempDocuments()).AvisNumber);
+            Assert.Equal(1, con.getNumAvisTempRecords());
+            Assert.Equal(1, con.getNumAvisRecords("123458"));
         }
 
         [Fact]
