@@ -23,18 +23,13 @@ namespace Cyotek.GhostScript.PdfConversion
     {
         private int pageCount = -1;
 
-        public Pdf2Image()
+        public Pdf2Image(string pdfFileName) : this(pdfFileName, new Pdf2ImageSettings())
         {
-            Settings = new Pdf2ImageSettings();
         }
 
-        public Pdf2Image(string pdfFileName) : this()
+        public Pdf2Image(string pdfFileName, Pdf2ImageSettings settings)
         {
             PdfFileName = pdfFileName;
-        }
-
-        public Pdf2Image(string pdfFileName, Pdf2ImageSettings settings) : this(pdfFileName)
-        {
             Settings = settings;
         }
 
@@ -48,7 +43,7 @@ namespace Cyotek.GhostScript.PdfConversion
             {
                 if (pageCount < 0)
                 {
-                    string file = LocalPath(Path.GetFullPath(PdfFileName)).Replace("(", @"\(").Replace(")", @"\)");
+                    string file = Path.GetFullPath(PdfFileName).Replace("(", @"\(").Replace(")", @"\)");
                     string output = RunGhostScript("-q -dNODISPLAY -dNOSAFER -dBATCH -dNOPAUSE -c \"(" + file + ") (r) file runpdfbegin pdfpagecount = quit\"");
                     pageCount = int.Parse(output.Trim(), CultureInfo.InvariantCulture);
                 }
@@ -60,7 +55,7 @@ namespace Cyotek.GhostScript.PdfConversion
         {
             RunGhostScript(string.Format(CultureInfo.InvariantCulture,
                 "-q -dSAFER -dBATCH -dNOPAUSE -sDEVICE=png16m -dTextAlphaBits=4 -dGraphicsAlphaBits=4 -r{0} -dFirstPage={1} -dLastPage={1} -sOutputFile=\"{2}\" \"{3}\"",
-                Settings.Dpi, pageNumber, LocalPath(outputFileName), LocalPath(PdfFileName)));
+                Settings.Dpi, pageNumber, outputFileName, PdfFileName));
         }
 
         public Bitmap GetImage(int pageNumber)
@@ -78,12 +73,6 @@ namespace Cyotek.GhostScript.PdfConversion
             {
                 File.Delete(file);
             }
-        }
-
-        // Paths that the program builds with '\' are handed to gs with the local separator.
-        private static string LocalPath(string path)
-        {
-            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         private static string RunGhostScript(string arguments)
