@@ -134,7 +134,15 @@ namespace BridaTra
             cmd.Parameters.AddWithValue("@NettoSumme", TextParameter(invTempData.NettoSumme));
             cmd.Parameters.AddWithValue("@Discount", NumericParameter(invTempData.Discount));
             cmd.CommandText += sql;
-            cmd.ExecuteNonQuery();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            catch (System.Exception)
+            {
+                con.Close();
+                throw;
+            }
             cmd.Parameters.Clear();
             cmd.CommandText = "Select  @@identity";
             int i = (int)cmd.ExecuteScalar();
@@ -209,7 +217,8 @@ namespace BridaTra
                 }
                 catch (System.Exception)
                 {
-
+                    con.Close();
+                    throw;
                 }
 
             }
@@ -514,7 +523,8 @@ namespace BridaTra
                 con.Open();
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
             cmd.Connection = con;
-            cmd.CommandText = "Select ID,RechnungsNummer,Datum,Avissumme,InvoiceUpdated from Bookings where AvisNummer = "+avisNummer;
+            cmd.CommandText = "Select ID,RechnungsNummer,Datum,Avissumme,InvoiceUpdated from Bookings where AvisNummer = ?";
+            cmd.Parameters.AddWithValue("@AvisNummer", avisNummer ?? "");
             System.Data.OleDb.OleDbDataAdapter adapter = new System.Data.OleDb.OleDbDataAdapter(cmd);
             DataTable invData = new DataTable();
             adapter.Fill(invData);
@@ -528,7 +538,8 @@ namespace BridaTra
                 con.Open();
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
             cmd.Connection = con;
-            cmd.CommandText = "Select count(*) from Bookings where AvisNummer = " + avisnummer;
+            cmd.CommandText = "Select count(*) from Bookings where AvisNummer = ?";
+            cmd.Parameters.AddWithValue("@AvisNummer", avisnummer ?? "");
             int i = (int)cmd.ExecuteScalar();
             con.Close();
             return (i>0);
@@ -662,11 +673,12 @@ namespace BridaTra
                 {
                     double transSum = double.Parse(row["Avissumme"].ToString().Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                     //Set Invoice Data from booking data
-                    cmd.CommandText = "Update Invoices set Avisnummer = " + avisNummer + ", Aviswert = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + " where RechnungsNummer = ?";
+                    cmd.CommandText = "Update Invoices set Avisnummer = ?, Aviswert = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + " where RechnungsNummer = ?";
                     cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("@AvisNummer", NumericParameter(avisNummer));
                     cmd.Parameters.AddWithValue("@RechnungsNummer", row["RechnungsNummer"].ToString());
                     bool b = cmd.ExecuteNonQuery() > 0;
-                    cmd.CommandText = "Insert into Bookings(AvisNummer,RechnungsNummer,Datum,Avissumme,InvoiceUpdated) values (" + avisNummer + ",?,'" + date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'," + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", "+b.ToString()+")";
+                    cmd.CommandText = "Insert into Bookings(AvisNummer,RechnungsNummer,Datum,Avissumme,InvoiceUpdated) values (?,?,'" + date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'," + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", "+b.ToString()+")";
                                        
                     cmd.ExecuteNonQuery();
                 }
@@ -704,7 +716,8 @@ namespace BridaTra
             cmd.Connection = con;
 
             
-            cmd.CommandText = "Select count(*) from Bookings where AvisNummer = " + avisNum;
+            cmd.CommandText = "Select count(*) from Bookings where AvisNummer = ?";
+            cmd.Parameters.AddWithValue("@AvisNummer", avisNum ?? "");
             
             int i = (int)cmd.ExecuteScalar();
 
@@ -725,24 +738,28 @@ namespace BridaTra
             {
                 DataRowVersion version = row.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
                 double transSum = double.Parse(row["Avissumme", version].ToString().Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-                //Set Invoice Data from booking data
-                cmd.CommandText = "Update Invoices set Avisnummer = " + avisNummer + ", Aviswert = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + " where RechnungsNummer = ?";
+                //Set Invoice Data from booking data; the invoice of a deleted booking is cleared
+                cmd.CommandText = row.RowState == DataRowState.Deleted ? "Update Invoices set Avisnummer = Null, Aviswert = Null where Avisnummer = ? and RechnungsNummer = ?"
+                    : "Update Invoices set Avisnummer = ?, Aviswert = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + " where RechnungsNummer = ?";
                 cmd.Parameters.Clear();
+                cmd.Parameters.AddWithValue("@AvisNummer", NumericParameter(avisNummer));
                 cmd.Parameters.AddWithValue("@RechnungsNummer", row["RechnungsNummer", version].ToString());
                 bool b = cmd.ExecuteNonQuery() > 0;
 
                 if (row.RowState == DataRowState.Added)
                 {
-                    cmd.CommandText = "Insert into Bookings(AvisNummer,RechnungsNummer,Datum,Avissumme,InvoiceUpdated) values (" + avisNummer + ",?,'" + date.ToString("yyyy-MM-dd") + "'," + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", "+b.ToString()+")";
+                    cmd.CommandText = "Insert into Bookings(AvisNummer,RechnungsNummer,Datum,Avissumme,InvoiceUpdated) values (?,?,'" + date.ToString("yyyy-MM-dd") + "'," + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", "+b.ToString()+")";
                 }
                 else if (row.RowState == DataRowState.Deleted)
                 {
-                    cmd.CommandText = "Delete from Bookings where AvisNummer = " + avisNummer + " and RechnungsNummer = ?";
+                    cmd.CommandText = "Delete from Bookings where AvisNummer = ? and RechnungsNummer = ?";
                 }
                 else if (row.RowState == DataRowState.Modified || row.RowState == DataRowState.Unchanged)
                 {
 
 
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("@RechnungsNummer", row["RechnungsNummer", version].ToString());
                     cmd.CommandText = "update bookings set RechnungsNummer = ?, Datum = '" + date.ToString("yyyy-MM-dd") + "', Avissumme = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", InvoiceUpdated = "+b.ToString()+" where ID = " + row["ID"];
                 }
                 cmd.ExecuteNonQuery();
@@ -830,13 +847,15 @@ namespace BridaTra
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
             cmd.Connection = con;
 
-            cmd.CommandText = "update Invoices set Kontoauszug = #" + date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "# where Avisnummer = " + avisNummer;
+            cmd.CommandText = "update Invoices set Kontoauszug = #" + date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "# where Avisnummer = ?";
+            cmd.Parameters.AddWithValue("@Avisnummer", avisNummer ?? "");
             cmd.ExecuteNonQuery();
 
             cmd = new System.Data.OleDb.OleDbCommand();
             cmd.Connection = con;
 
-            cmd.CommandText = "update Bookings set Kontoauszug = #" + date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "# where Avisnummer = " + avisNummer;
+            cmd.CommandText = "update Bookings set Kontoauszug = #" + date.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "# where Avisnummer = ?";
+            cmd.Parameters.AddWithValue("@Avisnummer", avisNummer ?? "");
             cmd.ExecuteNonQuery();
             con.Close();
 
@@ -862,7 +881,7 @@ namespace BridaTra
             }
             else {
                 parameters.Add(new System.Data.OleDb.OleDbParameter("@Rechnungsnummer", invoiceNumber));
-                parameters.Add(new System.Data.OleDb.OleDbParameter("@InvoiceDate", invoiceDate));
+                parameters.Add(new System.Data.OleDb.OleDbParameter("@InvoiceDate", (object)invoiceDate ?? System.DBNull.Value));
                 cmd.CommandText = "insert into IBLBuchung(SchuldnerKS, EmpfaengerKS, Amount, Rechnungsnummer,InvoiceDate) values (?,?,?,?,?)";
             }
             int i = cmd.ExecuteNonQuery();

@@ -123,7 +123,8 @@ namespace BridaTra
         public void Validate()
         {
             // Each check below overwrites errorMsg, so only the last failing check's message
-            // survives (apart from the appended total message).
+            // survives (apart from the appended total message); an invalid row keeps a message of
+            // the advice number.
             errorMsg = "";
             // Must be reset here because ValidateRow accumulates into it. Without the reset, a
             // second Validate call would double the calculated total.
@@ -219,7 +220,7 @@ namespace BridaTra
                 .Replace(",", ".");
 
             //Invoice amount in format \d\d\d\.\d\d
-            if (!Regex.IsMatch(normalized, @"^\d*\.?\d*")) { valid = false; }
+            if (!Regex.IsMatch(normalized, @"^\d*\.?\d*$")) { valid = false; }
             //parse invoice amt with invariant culturenfo 
             double rechnungsbetrag = 0.0;
             // On failure rechnungsbetrag becomes 0, which the range check further down also
@@ -247,13 +248,13 @@ namespace BridaTra
             }
             // Amounts must lie in the range greater than 0 up to 10000. The same limit of 10000
             // triggers the amount correction in Process.
-            if (rechnungsbetrag == 0 || rechnungsbetrag > 10000)
+            if (rechnungsbetrag <= 0 || rechnungsbetrag > 10000)
             {
                 valid = false;
             }
 
-            //fill errormsg if row is invalid
-            if (!valid)
+            //fill errormsg if row is invalid, keeping a message of the advice number
+            if (!valid && errorMsg.Length == 0)
                 errorMsg = "Invalid Avis entries";
             
             return valid;
@@ -720,6 +721,9 @@ namespace BridaTra
             List<BookingTempData> lst = new List<BookingTempData>();
             for (int i = 0; i < AvisTable.Rows.Count; i++)
             {
+                // Rows deleted in the UI are left out, as in GetBookingData.
+                if (AvisTable.Rows[i].RowState == DataRowState.Deleted)
+                    continue;
                 string rechnugnummer = AvisTable.Rows[i].ItemArray[0].ToString();
                 string rechnungbetrag = fixDots(AvisTable.Rows[i].ItemArray[1].ToString())
                     .Replace(".", "")
@@ -746,7 +750,8 @@ namespace BridaTra
                     DatumAccessFormat = dt,
                     pdfPath = PDFFilePath,
                     pageNumber = int.Parse(AvisTable.Rows[i]["pagenumber"].ToString()),
-                    isValid = ValidateRow(i)
+                    // A table loaded for recalculation keeps its stored flags, as in Validate.
+                    isValid = validateTable ? ValidateRow(i) : bool.Parse(AvisTable.Rows[i]["isvalid"].ToString())
                 };
                 lst.Add(d);
             }

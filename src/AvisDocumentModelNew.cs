@@ -137,7 +137,7 @@ namespace BridaTra
 
             // The amount is brought to invariant form: "1.234,56" becomes "1234.56".
             string trnsfrsum = fixDots(AvisTable.Rows[i].ItemArray[1].ToString()).Replace(".", "").Replace(",",".");
-            if(!Regex.IsMatch(trnsfrsum, @"^\d*\.?\d*"))
+            if(!Regex.IsMatch(trnsfrsum, @"^\d*\.?\d*$"))
             {
                 valid = false;
             }
@@ -159,13 +159,14 @@ namespace BridaTra
                     valid = false;
             }
             
-            // Zero amounts and amounts above 10000 are treated as invalid.
-            if (ts == 0 || ts>10000)
+            // Zero or negative amounts and amounts above 10000 are treated as invalid.
+            if (ts <= 0 || ts>10000)
             {
                 valid = false;
             }
 
-            if (!valid) errorMsg = "Invalid Avis entries";
+            // A message of the advice number set by Validate is kept.
+            if (!valid && errorMsg.Length == 0) errorMsg = "Invalid Avis entries";
             return valid;
         }
 
@@ -325,7 +326,7 @@ namespace BridaTra
                                                                 trimInner(fields[1]);
 
                                                             dr["amount"] =
-                                                            fixDots(trimInner(fields[fields.Length - 2])).Replace(",", ".");
+                                                            toInvariant(fixDots(trimInner(fields[fields.Length - 2])));
 
                                                             amount = dr["amount"].ToString();
 
@@ -337,7 +338,8 @@ namespace BridaTra
                                                             // The line after an invoice line is read early; if
                                                             // it has exactly one "/", its right side is a second
                                                             // amount kept in amount1 for cross-checking in
-                                                            // ValidateRow.
+                                                            // ValidateRow. The line stays current, so the amount
+                                                            // correction below reads it too.
                                                             line = reader.ReadLine();
                                                             fetchNextLine = false;
                                                                 
@@ -349,7 +351,6 @@ namespace BridaTra
                                                                     String amt = fixDots(leftfields[1].Replace(" ", "").Replace("EUR", ""));
                                                                     dr["amount1"] = amt;
                                                                     
-                                                                    fetchNextLine = true;
                                                                 }
                                                                         
                                                             }
@@ -380,7 +381,7 @@ namespace BridaTra
                                                                     if (percstr.Contains("EUR"))
                                                                     {
                                                                         percstr = percstr.Replace("EUR", "");
-                                                                        percstr = fixDots(trimInner(percstr)).Replace(",", ".");
+                                                                        percstr = toInvariant(fixDots(trimInner(percstr)));
                                                                         double perc = 0;
                                                                         if (Double.TryParse(percstr, NumberStyles.Any, CultureInfo.InvariantCulture, out perc))
                                                                         {
@@ -596,6 +597,9 @@ namespace BridaTra
             List<BookingTempData> dataList = new List<BookingTempData>();
             for (int i = 0; i < AvisTable.Rows.Count; i++)
             {
+                // Rows deleted in the UI are left out, as in GetBookingData.
+                if (AvisTable.Rows[i].RowState == DataRowState.Deleted)
+                    continue;
                 string invno = AvisTable.Rows[i].ItemArray[0].ToString();
                 string trnsfrsum = fixDots(AvisTable.Rows[i].ItemArray[1].ToString()).Replace(".", "").Replace(",", ".");
                 string aviDateAcc = "";
@@ -616,8 +620,8 @@ namespace BridaTra
                 // Process.
                 tmpdata.pageNumber = int.Parse(AvisTable.Rows[i]["pagenumber"].ToString());
                 // Re-validating adds each amount to GesamtSummeCalc again, so that sum is only
-                // meaningful right after Validate.
-                tmpdata.isValid = ValidateRow(i);
+                // meaningful right after Validate. A table loaded from a stored row keeps its flags.
+                tmpdata.isValid = validateTable ? ValidateRow(i) : Boolean.Parse(AvisTable.Rows[i]["isvalid"].ToString());
 
                 dataList.Add(tmpdata);
             }

@@ -380,8 +380,8 @@ namespace BridaTra
                 float x = float.Parse(id.NettoSummeDoc, NumberStyles.Number, CultureInfo.InvariantCulture);
                 // The percentage is taken off the document amount, e.g. 200 with a discount of 10
                 // gives 200 * 0.9 = 180. NettoSummeDoc keeps the undiscounted value; the result is
-                // formatted in the current culture.
-                id.NettoSumme = (x * (1.0f - id.Discount / 100.0f)).ToString();
+                // written with a decimal point like the other amounts.
+                id.NettoSumme = (x * (1.0f - id.Discount / 100.0f)).ToString(CultureInfo.InvariantCulture);
             }
             return id;
         }
@@ -523,7 +523,7 @@ namespace BridaTra
                 }
                 else
                 {
-                    if(arr[1].Replace(" ","").Trim().Length > OCRSettings.settings.numDigitsSAP)
+                    if(arr[1].Replace(" ","").Trim().Length >= OCRSettings.settings.numDigitsSAP)
                     {
                         string send = arr[1].Replace(" ", "").Trim().Substring(0,OCRSettings.settings.numDigitsSAP);
                         int dummy = 0;

@@ -275,9 +275,8 @@ namespace BridaTra
         // NettoSummeDoc keeps the amount as printed on the document. Only NettoSumme gets the
         // discount, for example 200.00 with Discount 10 gives 200 * (1 - 0.10) = 180.
         float val = float.Parse(data.NettoSummeDoc, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture);
-        // float.ToString uses the current culture, so on a German system the result can contain a
-        // decimal comma.
-        data.NettoSumme = (val * (1.0f - (data.Discount / 100.0f))).ToString();
+        // Written with a decimal point, like the other amounts, whatever the current culture.
+        data.NettoSumme = (val * (1.0f - (data.Discount / 100.0f))).ToString(System.Globalization.CultureInfo.InvariantCulture);
       }
       return data;
     }
@@ -328,10 +327,10 @@ namespace BridaTra
                 bool InvoiceNumberFound = false;
                 if (belegNumber != null)
                 {
-                  // Expects the form "label: number". If the number still contains a space or
-                  // extra separators, there are more than two tokens and the fallback below is
-                  // used.
-                  string[] tokens = belegNumber.Trim().Split(":; ".ToCharArray());
+                  // Expects the form "label: number"; empty tokens between separators are dropped.
+                  // If the number still contains a space, there are more than two tokens and the
+                  // fallback below is used.
+                  string[] tokens = belegNumber.Trim().Split(":; ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                   if (tokens.Length == 2)
                   {
                     if (this.trimInner(tokens[1]).Length == OCRSettings.settings.numDigitsNewInvoice)
@@ -367,7 +366,7 @@ namespace BridaTra
                 string rechnungsDatum = this.GetRechnungsDatum(text);
                 if (rechnungsDatum != null)
                 {
-                  string[] tokens = rechnungsDatum.Trim().Split(":; ".ToCharArray());
+                  string[] tokens = rechnungsDatum.Trim().Split(":; ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                   if (tokens.Length == 2)
                   {
                     // Normalises common OCR slips in the date: removes spaces, turns commas into
@@ -379,11 +378,9 @@ namespace BridaTra
                     this.DocumentDate = this.DocumentDate.Replace("O", "0");
                   }
                 }
-                if (InvoiceNumberFound)
+                // Overrides any date found by label, unless the ten-digit line is the last line.
+                if (InvoiceNumberFound && this.GetFirst10DigitsDateAfter(text) != null)
                 { 
-                    // Overrides any date found by label. This can set null if
-                    // GetFirst10DigitsDateAfter finds no following line, and then the Replace call
-                    // below throws.
                     this.DocumentDate = this.GetFirst10DigitsDateAfter(text);
                     this.DocumentDate = this.DocumentDate.Replace(" ", "");
                     this.DocumentDate = this.DocumentDate.Replace(",", ".");
@@ -398,10 +395,9 @@ namespace BridaTra
                   rechnungsNumber = rechnungsNumber.Replace("l", "/");
                   rechnungsNumber = rechnungsNumber.Replace("i", "/");
                   rechnungsNumber = rechnungsNumber.Replace("I", "/");
-                  // Assumes the line has at least eleven characters, with a slash after the first
-                  // ten characters. If the slash is missing, one is inserted; a shorter line makes
-                  // Substring throw.
-                  if (!rechnungsNumber.Substring(10, 1).Equals("/"))
+                  // Expects a slash after the first ten characters. If the slash is missing, one is
+                  // inserted; a line of ten characters or fewer is left as it is.
+                  if (rechnungsNumber.Length > 10 && !rechnungsNumber.Substring(10, 1).Equals("/"))
                     rechnungsNumber = rechnungsNumber.Insert(10, "/");
                   string[] tokens = rechnungsNumber.Trim().Split("/".ToCharArray());
                   if (tokens.Length >= 3)
@@ -421,8 +417,8 @@ namespace BridaTra
                     else
                     {
                       long number = 0;
-                      // Substring(0, 10) throws when that segment has fewer than ten characters.
-                      if (Int64.TryParse(this.trimInner(tokens[2]).Substring(0, 10), out number))
+                      // A segment with fewer than ten characters gives no number.
+                      if (this.trimInner(tokens[2]).Length >= 10 && Int64.TryParse(this.trimInner(tokens[2]).Substring(0, 10), out number))
                         this.SAPNumber = this.trimInner(tokens[2]).Substring(0, 10);
 
                     }

@@ -3,7 +3,8 @@
 // Mono.Data.Sqlite. "Data Source=" of the connection string is the SQLite file (made from
 // src/schema.sql); the provider and password parts mean nothing to SQLite.
 // Kept Jet behaviour: '?' parameters bound by position (names ignored), #MM/dd/yyyy# date literals,
-// @@identity, Date(), Long/AutoNumber/COUNT values as Int32, Yes/No as Boolean, Date/Time as DateTime.
+// @@identity, Date(), Long/AutoNumber/COUNT values as Int32, Yes/No as Boolean, Date/Time as DateTime,
+// and a parameter whose value is null (not DBNull) counts as not given: the command fails.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -126,7 +127,11 @@ namespace System.Data.OleDb
             command.CommandText = Translate(CommandText);
             // Unnamed SQLite parameters take the '?' places in order, as Jet's do.
             foreach (OleDbParameter parameter in Parameters.List)
+            {
+                if (parameter.Value == null)
+                    throw new InvalidOperationException("No value given for one or more required parameters.");
                 command.Parameters.Add(new SqliteParameter { Value = parameter.Value is DateTime ? DateText((DateTime)parameter.Value) : parameter.Value });
+            }
             return command;
         }
 

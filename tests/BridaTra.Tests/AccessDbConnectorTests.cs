@@ -158,6 +158,10 @@ namespace BridaTra.Tests
                 SAPNumber = "2000000004", CostCenter = "110", SummeNetto = "99.90" };
             Assert.Equal(3, con.InsertInvoiceRecord(old.GetInvoiceData()));
             Assert.Equal(new object[] { March5, 110, 99.9 }, Values(con.getInvoiceByNumber("10000004"), "Datum", "Kostenstelle", "NettoSumme"));
+            // On a German system the discounted amount is still written with a decimal point.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            old.OrderNumber = "4500000001";
+            Assert.Equal("89.91", old.GetInvoiceData().NettoSumme);
         }
 
         [Fact]
@@ -165,19 +169,28 @@ namespace BridaTra.Tests
         {
             AccessDbConnector con = TestDatabase.Create(Invoice + "('10000001','2000000001','2024-03-05',300,100,null,null),('10000002','2000000002','2024-03-06',300,50,null,null),('10000004','2000000004','2024-03-06',300,10,null,null);");
             con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("123456", "10000001", "119.00", true), AvisRow("123456", "10000002", "59.50", true),
-                AvisRow("123457", "10000003", "10.00", false) });
-            Assert.Equal(3, con.getNumAvisTempRecords());
+                AvisRow("123457", "10000003", "10.00", false), AvisRow("123457", "10000005", "5.00", true) });
+            Assert.Equal(4, con.getNumAvisTempRecords());
             Assert.Equal("123457", Assert.Single(con.getAvisTempDocumentsNew()).AvisNumber);
             Assert.Equal(new[] { "1|123456|10000001|" + March10 + "|119||True", "2|123456|10000002|" + March10 + "|59.5||True" },
                 Rows(con.getBookingRecords("123456")));
             Assert.Equal(new object[] { 123456L, 59.5 }, Values(con.getInvoiceByNumber("10000002"), "AvisNummer", "Aviswert"));
-            // Booked advices leave the temp table: only the flagged one is listed again, by either model.
-            Assert.Equal(1, con.getNumAvisTempRecords());
-            Assert.Equal("123457", Assert.Single(con.getAvisTempDocumentsNew()).AvisNumber);
+            // Booked advices leave the temp table: only the flagged one is listed again, by either model. Its temp rows
+            // keep their stored flags, without the rows deleted in the UI.
+            Assert.Equal(2, con.getNumAvisTempRecords());
+            AvisDocumentModelNew flagged = Assert.Single(con.getAvisTempDocumentsNew());
+            flagged.AvisTable.Rows[1].Delete();
+            Assert.Equal(new[] { false }, flagged.GetBookingTempData().Select(row => row.isValid));
             con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("123458", "10000004", "11.90", true) });
-            Assert.Equal("123457", Assert.Single(con.getAvisTempDocuments()).AvisNumber);
-            Assert.Equal(1, con.getNumAvisTempRecords());
+            AvisDocumentModel older = Assert.Single(con.getAvisTempDocuments());
+            Assert.Equal("123457", older.AvisNumber);
+            older.AvisTable.Rows[1].Delete();
+            Assert.Equal(new[] { false }, older.GetBookingTempData().Select(row => row.isValid));
+            Assert.Equal(2, con.getNumAvisTempRecords());
             Assert.Equal(1, con.getNumAvisRecords("123458"));
+            // A row that can't be stored (an advice number misread as "12345O") is reported, not lost.
+            Assert.Throws<FormatException>(() => con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("12345O", "10000006", "1.00", true) }));
+            Assert.Equal(2, con.getNumAvisTempRecords());
         }
 
         [Fact]
@@ -206,20 +219,26 @@ namespace BridaTra.Tests
                 "('a.pdf',123457,'10000001','2024-03-10','1.00',1,0),('b.pdf',123457,'10000001','2024-03-10','1.00',1,0);");
             DataTable entry = con.getAvisByNumber("123456");
             entry.Rows.Add(null, "10000001", null, 119.0, null);
-            entry.Rows.Add(null, "10000009", null, 20.0, null);
+            entry.Rows.Add(null, "10000002", null, 20.0, null);
             con.InsertNewAvisRecords("123456", March10, entry);
             Assert.Equal(new[] { "", "123456" }, con.getUniqueAvisNumbers());
             Assert.Equal(2, con.getNumAvisRecords("123456"));
             Assert.Equal(1, con.getNumAvisRecordsByInvoiceNumber("10000001"));
             DataTable edit = con.getAvisByNumber("123456");
-            Assert.Equal(new[] { "1|10000001|" + March10 + "|119|True", "2|10000009|" + March10 + "|20|False" }, Rows(edit));
+            Assert.Equal(new[] { "1|10000001|" + March10 + "|119|True", "2|10000002|" + March10 + "|20|True" }, Rows(edit));
             edit.Rows[0]["Avissumme"] = 100.0;
             edit.Rows[1].Delete();
-            edit.Rows.Add(null, "10000002", null, 59.5, null);
+            edit.Rows.Add(null, "10000009", null, 59.5, null);
             con.UpdateAvisRecords(March11, edit, "123456");
             con.UpdateKontauszug(March20, "123456");
-            Assert.Equal(new[] { "1|10000001|" + March11 + "|100|True", "3|10000002|" + March11 + "|59.5|True" }, Rows(con.getAvisByNumber("123456")));
-            Assert.Equal(new object[] { 123456L, 59.5, March20 }, Values(con.getInvoiceByNumber("10000002"), "AvisNummer", "Aviswert", "Kontoauszug"));
+            Assert.Equal(new[] { "1|10000001|" + March11 + "|100|True", "3|10000009|" + March11 + "|59.5|False" }, Rows(con.getAvisByNumber("123456")));
+            Assert.Equal(new object[] { 123456L, 100.0, March20 }, Values(con.getInvoiceByNumber("10000001"), "AvisNummer", "Aviswert", "Kontoauszug"));
+            // The invoice of the deleted booking is cleared.
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value }, Values(con.getInvoiceByNumber("10000002"), "AvisNummer", "Aviswert"));
+            // A misread advice number is looked up as it is and matches nothing.
+            Assert.Empty(con.getAvisByNumber("12345O").Rows);
+            Assert.False(con.IsAvisNumberAlreadyExsists("12345O"));
+            con.UpdateKontauszug(March5, "12345O");
             con.deleteTempAvisbyAvisNummer("123457", "a.pdf");
             Assert.Equal(1, con.getNumAvisTempRecords());
         }
@@ -245,6 +264,8 @@ namespace BridaTra.Tests
             Assert.Equal(new[] { "1|90000001|" + March5 + "|300|400|100.5|False|" }, Rows(added));
             con.updateIBLBooking((int)added.Rows[0]["ID"], "90000001", 310, 420, 80, null);
             Assert.Equal(new[] { "1|90000001|" + March5 + "|310|420|80|False|" }, Rows(con.getIBLBookingByRechnungsNummer("90000001")));
+            con.updateIBLBooking(-1, "90000002", 300, 400, 10, null);
+            Assert.Equal(new[] { "2|90000002||300|400|10|False|" }, Rows(con.getIBLBookingByRechnungsNummer("90000002")));
         }
 
         [Fact]

@@ -63,6 +63,29 @@ namespace BridaTra.Tests
         }
 
         [Fact]
+        public void GutschriftLaidOutOtherwiseIsReadAsFarAsItGoes()
+        {
+            // Labels followed by a colon; no order line, only a short line after "ohne".
+            var colons = new GutschriftNewDocumentModel();
+            colons.Process(MakePdf(Input, "gutschrift-colons", new[] { "Gutschrift", "Beleg-Nr: 5100000123", "Datum: 05.03.2024",
+                "Lieferung ohne Bestellung", "Nr 4711", Gutschrift[5] }));
+            Assert.Equal("5100000123", colons.InvoiceNumber);
+            Assert.Equal("05.03.2024", colons.DocumentDate);
+            Assert.Null(colons.OrderNumber);
+            Assert.False(colons.ValidDocument);
+
+            // A number of the wrong length at the label, so the ten-digit last line is taken; a short account part.
+            var fallback = new GutschriftNewDocumentModel();
+            fallback.Process(MakePdf(Input, "gutschrift-fallback", new[] { "Gutschrift", "Beleg-Nr 123", Gutschrift[2],
+                "4711000001/10/30000", Gutschrift[4], Gutschrift[5], "5100000123" }));
+            Assert.Equal("5100000123", fallback.InvoiceNumber);
+            Assert.Equal("05.03.2024", fallback.DocumentDate);
+            Assert.Equal("4711000001", fallback.OrderNumber);
+            Assert.Null(fallback.SAPNumber);
+            Assert.False(fallback.ValidDocument);
+        }
+
+        [Fact]
         public void TwoPageGutschriftIsAPageErrorAndInvalid()
         {
             var doc = new GutschriftNewDocumentModel();
@@ -119,6 +142,13 @@ namespace BridaTra.Tests
             again.Process(pdf);
             Assert.False(again.ValidDocument);
             Assert.Equal("Duplicate Avis number", again.errorMsg);
+
+            // An amount over 10000 is replaced by the EUR value on the line under it.
+            var large = new AvisDocumentModelNew();
+            large.Process(MakePdf(Input, "avis-large", new[] { "Zahlungsavis vom 18.03.2024", "Beleg-Nr 123457", AvisRows[2],
+                "14.03.2024 5100000125 4711000003 Gutschrift 12.500,00 EUR", "Skonto / 1.250,00 EUR", "Gesamt-Summe 1.250,00 EUR" }));
+            Assert.Equal("1250", large.AvisTable.Rows[0]["amount"]);
+            Assert.True(large.ValidDocument, large.errorMsg);
         }
 
         [Fact]
