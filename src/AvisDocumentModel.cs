@@ -130,8 +130,8 @@ namespace BridaTra
             // second Validate call would double the calculated total.
             GesamtSummeCalc = 0;
             bool valid = true;
-            //Validate AvisNumber
-            if (AvisNumber == null || AvisNumber.Trim().Equals(""))
+            //Validate AvisNumber: digits only, as it is stored as a number
+            if (AvisNumber == null || !Regex.IsMatch(AvisNumber.Trim(), "^[0-9]+$"))
             {
                 valid = false;
                 errorMsg =  "Invalid Avis number";

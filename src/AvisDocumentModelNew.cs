@@ -60,7 +60,7 @@ namespace BridaTra
             GesamtSummeCalc = 0;
 
             bool valid = true;
-            if (AvisNumber == null || AvisNumber.Trim().Equals(""))
+            if (AvisNumber == null || !Regex.IsMatch(AvisNumber.Trim(), "^[0-9]+$"))
             {
                 valid = false;
                 errorMsg = "Invalid Avis number";

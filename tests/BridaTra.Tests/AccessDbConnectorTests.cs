@@ -181,6 +181,10 @@ namespace BridaTra.Tests
             AvisDocumentModelNew flagged = Assert.Single(con.getAvisTempDocumentsNew());
             flagged.AvisTable.Rows[1].Delete();
             Assert.Equal(new[] { false }, flagged.GetBookingTempData().Select(row => row.isValid));
+            // The clerk types the advice number with a letter O in it: refused before anything is booked.
+            flagged.AvisNumber = "12345O";
+            flagged.Validate();
+            Assert.Equal("Invalid Avis number", flagged.errorMsg);
             con.InsertBookingTempRecord(new List<BookingTempData> { AvisRow("123458", "10000004", "11.90", true) });
             AvisDocumentModel older = Assert.Single(con.getAvisTempDocuments());
             Assert.Equal("123457", older.AvisNumber);
