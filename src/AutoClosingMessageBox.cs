@@ -12,6 +12,7 @@ namespace BridaTra
     {
         private System.Threading.Timer _timeoutTimer;
         private string _caption;
+        private bool _closed;
         private const int WM_CLOSE = 0x0010;
 
         [DllImport("user32.dll", SetLastError = true)]
@@ -25,11 +26,19 @@ namespace BridaTra
         {
             _caption = caption;
             // One-shot timer: the due time is the timeout in milliseconds and the period is
-            // infinite, so the callback fires once on a pool thread.
+            // infinite, so the callback fires once on a pool thread, and again after 100 ms each time it
+            // does not find the box yet.
             _timeoutTimer = new Timer(OnTimerElapsed,
                  null, timeout, Timeout.Infinite);
             // Blocks until the box is closed by the user or the timer, so Show returns only then.
             System.Windows.Forms.MessageBox.Show(text, caption);
+            // Keeps the timer referenced until the box is gone, then stops it, so it cannot close a later
+            // window of the same caption.
+            lock (_timeoutTimer)
+            {
+                _closed = true;
+                _timeoutTimer.Dispose();
+            }
         }
 
         public static void Show(string text, string caption, int timeout)
@@ -39,12 +48,18 @@ namespace BridaTra
 
         private void OnTimerElapsed(object state)
         {
-            // Finds the window by caption only, so another top-level window with the same caption
-            // can be closed instead.
-            IntPtr mbWnd = FindWindow(null, _caption);
-            if (mbWnd != IntPtr.Zero)
-                SendMessage(mbWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
-            _timeoutTimer.Dispose();
+            lock (_timeoutTimer)
+            {
+                if (_closed)
+                    return;
+                // Finds the window by caption only, so while the box shows, another top-level window
+                // with the same caption can be closed instead.
+                IntPtr mbWnd = FindWindow(null, _caption);
+                if (mbWnd != IntPtr.Zero)
+                    SendMessage(mbWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+                else
+                    _timeoutTimer.Change(100, Timeout.Infinite);
+            }
         }
     }
 }
