@@ -55,7 +55,7 @@ namespace BridaTra
             this.grdReportView.AllowUserToDeleteRows = false;
             this.grdReportView.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.grdReportView.Name = "grdReportView";
-            this.grdReportView.ReadOnly = true;
+            this.grdReportView.ReadOnly = false;
             // 
             // cmdGenerate
             // 
