@@ -70,7 +70,8 @@ namespace BridaTra
                                 else
                                     columns += row[col].ToString() + "\t";
                             }
-                            outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                            // Only the last separator goes, so empty edge fields and edge spaces stay.
+                            outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                         }
                         outputFileData.Flush();
                     }

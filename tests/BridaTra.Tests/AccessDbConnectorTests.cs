@@ -115,14 +115,16 @@ namespace BridaTra.Tests
         {
             TestDatabase.Create(Invoice +
                 "('10000001','2000000001','2024-03-05',150,100.123,'2024-03-20',null),('10000002','2000000002','2024-03-06',120,20,'2024-03-21',null)," +
-                "('10000003','2000000003','2024-03-07',300,200,'2024-03-22',null),('10000004','2000000004','2024-03-08',300,10,'2024-04-02',null);" + MarchNumbers);
+                "('10000003','2000000003','2024-03-07',300,200,'2024-03-22',null),('10000004','2000000004','2024-03-08',300,10,'2024-04-02',null)," +
+                "('10000005','2000000005','2024-03-09',400,30,'2024-03-23',null);" + MarchNumbers);
             using (frmBuchhaltung form = Open<frmBuchhaltung>())
             {
                 Click(form, "cmdGetData");
-                Assert.Equal(new[] { "7001|120.12|142.95", "7002|200|238" }, Rows(Grid(form)));
+                Assert.Equal(new[] { "|30|35.7", "7001|120.12|142.95", "7002|200|238" }, Rows(Grid(form)));
                 Click(form, "cmdGenerate");
             }
-            Assert.Equal(new[] { "RechnungNrHI\tNettoSumme\tBruttoSumme", "7001\t120.12\t142.95", "7002\t200\t238" },
+            // Cost centre 400 has no internal number: its first field stays, empty.
+            Assert.Equal(new[] { "RechnungNrHI\tNettoSumme\tBruttoSumme", "\t30\t35.7", "7001\t120.12\t142.95", "7002\t200\t238" },
                 Report("Buchhaltung_<today>_period_2024-03-01_2024-03-31.txt"));
         }
 
