@@ -58,8 +58,8 @@ namespace BridaTra
                         columns = "";
                         foreach (DataColumn col in dataForReport.Columns)
                         {
-                            // A DBNull in the Datum column throws at the cast.
-                            if (col.ColumnName.Equals("Datum"))
+                            // A DBNull in the Datum column is written as an empty field.
+                            if (col.ColumnName.Equals("Datum") && row[col] != DBNull.Value)
                                 columns += ((DateTime)row[col]).ToString("dd.MM.yyyy") + "\t";
                             else
                                 columns += row[col].ToString() + "\t";

@@ -133,15 +133,18 @@ namespace BridaTra.Tests
         {
             TestDatabase.Create("insert into Invoices (RechnungsNummer,Bestellnummer,Datum,Kostenstelle,NettoSumme,Discount,AvisNummer,Aviswert) values " +
                 "('10000001','4500000001','2024-03-05',300,100,0,123456,119),('10000002','4500000002','2024-03-06',300,100,0,123456,110)," +
-                "('10000003','4500000003','2024-03-07',300,90,10,123457,107.1),('10000004','4500000004','2024-03-08',300,100,0,null,null);");
+                "('10000003','4500000003','2024-03-07',300,90,10,123457,107.1),('10000004','4500000004','2024-03-08',300,100,0,null,null)," +
+                "('10000005','4500000005',null,300,100,0,123458,100);");
             using (frmReportVariance form = Open<frmReportVariance>())
             {
-                Assert.Equal(new[] { "10000002|4500000002|" + new DateTime(2024, 3, 6) + "|110|119|123456|9" }, Rows(Grid(form, "dgVariance")));
+                Assert.Equal(new[] { "10000005|4500000005||100|119|123458|19", "10000002|4500000002|" + new DateTime(2024, 3, 6) + "|110|119|123456|9" },
+                    Rows(Grid(form, "dgVariance")));
                 Click(form, "cmdGenerate");
             }
             string[] lines = Report("Vergleich_Avis-Gutschrift.txt");
-            Assert.Equal(2, lines.Length);
-            Assert.Equal("10000002\t4500000002\t06.03.2024\t110\t119\t123456\t9", lines[1]);
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("10000005\t4500000005\t\t100\t119\t123458\t19", lines[1]);
+            Assert.Equal("10000002\t4500000002\t06.03.2024\t110\t119\t123456\t9", lines[2]);
         }
 
         [Fact]
