@@ -9,6 +9,8 @@ namespace BridaTra
     public partial class frmReportRechnungsstellung : Form
     {
         AccessDbConnector con;
+        // The period of the table in the grid, which names the summary file.
+        DateTime dataStartDate, dataEndDate;
         public frmReportRechnungsstellung()
         {
             InitializeComponent();
@@ -25,6 +27,8 @@ namespace BridaTra
         private void cmdGetData_Click(object sender, EventArgs e)
         {
             DataTable dataForReport = con.getInvoicesForDatesIgnoreKontoauszug(this.dtStartDate.Value, this.dtEndDate.Value);
+            dataStartDate = this.dtStartDate.Value;
+            dataEndDate = this.dtEndDate.Value;
             this.grdReportView.DataSource = dataForReport;
             // make the first three columns read-only
             if (grdReportView.Columns.Count >= 3)
@@ -70,16 +74,17 @@ namespace BridaTra
                             else
                                 columns += row[col].ToString() + "\t";
                         }
-                        outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                        // Only the last separator goes, so empty edge fields keep their column.
+                        outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                     }
                     outputFileData.Flush();
                 }
                 // write the summary version of the report
 
                 outputFile = this.fldOutputPath.SelectedPath + "\\Summary_"+reportName+"_" + DateTime.Now.ToString("yyyy-MM-dd")
-                    + "_period_" + dtStartDate.Value.ToString("yyyy-MM-dd") + "_" + dtEndDate.Value.ToString("yyyy-MM-dd") + ".txt";
+                    + "_period_" + dataStartDate.ToString("yyyy-MM-dd") + "_" + dataEndDate.ToString("yyyy-MM-dd") + ".txt";
                 // This is the table from the last Get Data click, so it reflects the dates used
-                // then, not a new query.
+                // then, not a new query, and the file is named for them.
                 dataForReport = this.grdReportView.DataSource as DataTable;
                 if (dataForReport != null)
                 {
@@ -101,7 +106,7 @@ namespace BridaTra
                                 else
                                     columns += row[col].ToString() + "\t";
                             }
-                            outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                            outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                         }
                         outputFileData.Flush();
                     }
@@ -145,7 +150,8 @@ namespace BridaTra
                             else
                                 columns += row[col].ToString() + "\t";
                         }
-                        outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                        // Only the last separator goes, so empty edge fields keep their column.
+                        outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                     }
                     outputFileData.Flush();
                 }
