@@ -19,6 +19,7 @@ namespace BridaTra
         public List<AvisDocumentModelNew> allDocList = null;
         private int completedDocCount = 0;
         private int pendingDocCount = 0;
+        private BackgroundWorker ofrmWorker;
 
         public OCRFormAvisNew()
         {
@@ -50,12 +51,12 @@ namespace BridaTra
             prgBarOcr.Visible = true;
             prgBarOcr.Update();
 
-            BackgroundWorker ofrmWorker;
             ofrmWorker = new BackgroundWorker();
             ofrmWorker.DoWork += new DoWorkEventHandler(myWorker_DoWork);
             ofrmWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(myWorker_RunWorkerCompleted);
             ofrmWorker.ProgressChanged += new ProgressChangedEventHandler(myWorker_ProgressChanged);
             ofrmWorker.WorkerReportsProgress = true;
+            ofrmWorker.WorkerSupportsCancellation = true;
             // DoWork runs on a pool thread. ProgressChanged and RunWorkerCompleted come back on
             // the UI thread, so only those handlers touch controls.
             ofrmWorker.RunWorkerAsync();
@@ -129,7 +130,7 @@ namespace BridaTra
                 AccessDbConnector AccessObj = new AccessDbConnector();
                 AccessObj.ConnectToDatabase();
                 var filesExceptions = new System.Collections.ArrayList();
-                for (int i = 0; i < inDocFiles.Length; i++)
+                for (int i = 0; i < inDocFiles.Length && !sendingWorker.CancellationPending; i++)
                 {
                     // One step is reported per file before it is processed, and the handler adds 1
                     // to the bar. With 5 files the bar reads "Processing 5 of 5" while the last
@@ -228,9 +229,10 @@ namespace BridaTra
 
         private void btnStop_Click(object sender, EventArgs e)
         {
-            // Only the buttons are toggled. The running worker is not told to stop.
+            // The worker stops after the file in hand; RunWorkerCompleted then enables Start again,
+            // so a new run never overlaps it.
             btnStop.Enabled = false;
-            btnStart.Enabled = true;
+            ofrmWorker.CancelAsync();
         }
 
         private void prgBarOcr_Click(object sender, EventArgs e)
