@@ -51,14 +51,20 @@ namespace BridaTra.Tests
             {
                 Click(form, "cmdGetData");
                 Assert.Equal(new[] { "300|200|0|238|0|7002|", "Drararen|100|100|119|119|7001|8001" }, Rows(Grid(form)));
+                // The user types an internal number into the grid, which Generate stores.
+                DataGridView grid = (DataGridView)Field(form, "grdReportView");
+                grid.CurrentCell = grid[5, 0];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "7009";
+                grid.EndEdit();
                 Click(form, "cmdGenerate");
             }
             Assert.Equal(new[] { "RechnungsNummer\tSAPNummer\tDatum\tKostenstelle\tNettoSumme\tBruttoSumme", "10000001\t2000000001\t05.03.2024\t150\t100\t119",
                 "10000002\t2000000002\t06.03.2024\t300\t200\t238", "10000003\t2000000003\t07.03.2024\t300\t50\t59.5" }, Report("<today>_period_2024-03-01_2024-03-31.txt"));
-            Assert.Equal(new[] { "CostCenter\tNetHI\tNetALD\tBrutto_HI\tBrutto_ALD\tRechNrHi\tRechNrALD", "300\t200\t0\t238\t0\t7002",
+            Assert.Equal(new[] { "CostCenter\tNetHI\tNetALD\tBrutto_HI\tBrutto_ALD\tRechNrHi\tRechNrALD", "300\t200\t0\t238\t0\t7009",
                 "Drararen\t100\t100\t119\t119\t7001\t8001" }, Report("Summary_<today>_period_2024-03-01_2024-03-31.txt"));
             // Only unnumbered invoices with a bank statement date in the period are numbered.
-            Assert.Equal(new[] { "7001|8001", "7002|", "|", "5000|" }, new[] { "10000001", "10000002", "10000003", "10000004" }
+            Assert.Equal(new[] { "7001|8001", "7009|", "|", "5000|" }, new[] { "10000001", "10000002", "10000003", "10000004" }
                 .Select(number => string.Join("|", Values(con.getInvoiceByNumber(number), "RechnungNrHI", "RechnungNrALD"))));
         }
 
@@ -109,14 +115,16 @@ namespace BridaTra.Tests
         {
             TestDatabase.Create(Invoice +
                 "('10000001','2000000001','2024-03-05',150,100.123,'2024-03-20',null),('10000002','2000000002','2024-03-06',120,20,'2024-03-21',null)," +
-                "('10000003','2000000003','2024-03-07',300,200,'2024-03-22',null),('10000004','2000000004','2024-03-08',300,10,'2024-04-02',null);" + MarchNumbers);
+                "('10000003','2000000003','2024-03-07',300,200,'2024-03-22',null),('10000004','2000000004','2024-03-08',300,10,'2024-04-02',null)," +
+                "('10000005','2000000005','2024-03-09',400,30,'2024-03-23',null);" + MarchNumbers);
             using (frmBuchhaltung form = Open<frmBuchhaltung>())
             {
                 Click(form, "cmdGetData");
-                Assert.Equal(new[] { "7001|120.12|142.95", "7002|200|238" }, Rows(Grid(form)));
+                Assert.Equal(new[] { "|30|35.7", "7001|120.12|142.95", "7002|200|238" }, Rows(Grid(form)));
                 Click(form, "cmdGenerate");
             }
-            Assert.Equal(new[] { "RechnungNrHI\tNettoSumme\tBruttoSumme", "7001\t120.12\t142.95", "7002\t200\t238" },
+            // Cost centre 400 has no internal number: its first field stays, empty.
+            Assert.Equal(new[] { "RechnungNrHI\tNettoSumme\tBruttoSumme", "\t30\t35.7", "7001\t120.12\t142.95", "7002\t200\t238" },
                 Report("Buchhaltung_<today>_period_2024-03-01_2024-03-31.txt"));
         }
 
@@ -125,15 +133,18 @@ namespace BridaTra.Tests
         {
             TestDatabase.Create("insert into Invoices (RechnungsNummer,Bestellnummer,Datum,Kostenstelle,NettoSumme,Discount,AvisNummer,Aviswert) values " +
                 "('10000001','4500000001','2024-03-05',300,100,0,123456,119),('10000002','4500000002','2024-03-06',300,100,0,123456,110)," +
-                "('10000003','4500000003','2024-03-07',300,90,10,123457,107.1),('10000004','4500000004','2024-03-08',300,100,0,null,null);");
+                "('10000003','4500000003','2024-03-07',300,90,10,123457,107.1),('10000004','4500000004','2024-03-08',300,100,0,null,null)," +
+                "('10000005','4500000005',null,300,100,0,123458,100);");
             using (frmReportVariance form = Open<frmReportVariance>())
             {
-                Assert.Equal(new[] { "10000002|4500000002|" + new DateTime(2024, 3, 6) + "|110|119|123456|9" }, Rows(Grid(form, "dgVariance")));
+                Assert.Equal(new[] { "10000005|4500000005||100|119|123458|19", "10000002|4500000002|" + new DateTime(2024, 3, 6) + "|110|119|123456|9" },
+                    Rows(Grid(form, "dgVariance")));
                 Click(form, "cmdGenerate");
             }
             string[] lines = Report("Vergleich_Avis-Gutschrift.txt");
-            Assert.Equal(2, lines.Length);
-            Assert.Equal("10000002\t4500000002\t06.03.2024\t110\t119\t123456\t9", lines[1]);
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("10000005\t4500000005\t\t100\t119\t123458\t19", lines[1]);
+            Assert.Equal("10000002\t4500000002\t06.03.2024\t110\t119\t123456\t9", lines[2]);
         }
 
         [Fact]
