@@ -10,6 +10,8 @@ namespace BridaTra
     public class frmIBLReport : Form
     {
         AccessDbConnector con;
+        // The period of the table in the grid, which names the summary file.
+        DateTime dataStartDate, dataEndDate;
         private IContainer components = null;
         private Label label1;
         private DateTimePicker dtStartDate;
@@ -38,6 +40,8 @@ namespace BridaTra
         private void cmdGetData_Click(object sender, EventArgs e)
         {
             DataTable table = con.getIBLInvoicesForDates(dtStartDate.Value, dtEndDate.Value);
+            dataStartDate = dtStartDate.Value;
+            dataEndDate = dtEndDate.Value;
             grdReportView.DataSource = table;
             // The guard avoids indexing when the query returns fewer than three columns. Only the
             // first three columns are read-only. Edits to other cells stay in the grid's table,
@@ -70,8 +74,8 @@ namespace BridaTra
                         {
                             str = str + col.ColumnName + "\t";
                         }
-                        // Trimming drops the trailing tab separator. It also removes leading or
-                        // trailing spaces and tabs of the first and last values.
+                        // Trimming drops the trailing tab separator of the header; rows drop only their
+                        // last separator, so empty edge fields keep their column.
                         sw.WriteLine(str.Trim("\t ".ToCharArray()));
                         foreach (DataRow row in table.Rows)
                         {
@@ -85,14 +89,14 @@ namespace BridaTra
                                 else
                                     str = str + row[col].ToString() + "\t";
                             }
-                            sw.WriteLine(str.Trim("\t ".ToCharArray()));
+                            sw.WriteLine(str.Remove(str.Length - 1));
                         }
                         sw.Flush();
                     }
                     //now update the ibl bookings for the period
                     con.updateIBLBookingsForDates(dtStartDate.Value, dtEndDate.Value);
                     //now create summary table file
-                    strFileName = fldOutputPath.SelectedPath + @"\Summary_IBL_Bericht_" + DateTime.Now.ToString("yyyy-MM-dd") +"_period_" + dtStartDate.Value.ToString("yyyy-MM-dd") + "_" + dtEndDate.Value.ToString("yyyy-MM-dd")+ ".txt";
+                    strFileName = fldOutputPath.SelectedPath + @"\Summary_IBL_Bericht_" + DateTime.Now.ToString("yyyy-MM-dd") +"_period_" + dataStartDate.ToString("yyyy-MM-dd") + "_" + dataEndDate.ToString("yyyy-MM-dd")+ ".txt";
                      // The detail file is closed before the bookings are updated. The summary is
                      // built from the grid's table loaded by Get Data, including any user edits,
                      // not from a new query.
@@ -117,7 +121,7 @@ namespace BridaTra
                                 else
                                     str = str + row[col].ToString() + "\t";
                             }
-                            sw.WriteLine(str.Trim("\t ".ToCharArray()));
+                            sw.WriteLine(str.Remove(str.Length - 1));
                         }
                         sw.Flush();
                     }

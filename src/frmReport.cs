@@ -11,6 +11,8 @@ namespace BridaTra
     public partial class frmReport : Form
     {
         AccessDbConnector con;
+        // The period of the table in the grid, which names the summary file and gets its numbers.
+        DateTime dataStartDate, dataEndDate;
         public frmReport()
         {
             InitializeComponent();
@@ -27,6 +29,8 @@ namespace BridaTra
         private void cmdGetData_Click(object sender, EventArgs e)
         {
             DataTable dataForReport = con.getInvoicesForDates(this.dtStartDate.Value, this.dtEndDate.Value);
+            dataStartDate = this.dtStartDate.Value;
+            dataEndDate = this.dtEndDate.Value;
             this.grdReportView.DataSource = dataForReport;
             // make the first three columns read-only
             if (grdReportView.Columns.Count >= 3)
@@ -76,17 +80,18 @@ namespace BridaTra
                                 else
                                     columns += row[col].ToString() + "\t";
                             }
-                            outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                            // Only the last separator goes, so empty edge fields keep their column.
+                            outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                         }
                         outputFileData.Flush();
                     }
-                    // update output reference numbers from the datagrid view
-                    con.updateRechnungsNumHIForDates(this.dtStartDate.Value, this.dtEndDate.Value,(DataTable)this.grdReportView.DataSource);
+                    // update output reference numbers from the datagrid view, for the period it was loaded for
+                    con.updateRechnungsNumHIForDates(dataStartDate, dataEndDate,(DataTable)this.grdReportView.DataSource);
                     
                     // write the summary version of the report
                     
                     outputFile = this.fldOutputPath.SelectedPath + "\\Summary_" + DateTime.Now.ToString("yyyy-MM-dd")
-                        + "_period_" + dtStartDate.Value.ToString("yyyy-MM-dd") + "_" + dtEndDate.Value.ToString("yyyy-MM-dd") + ".txt";
+                        + "_period_" + dataStartDate.ToString("yyyy-MM-dd") + "_" + dataEndDate.ToString("yyyy-MM-dd") + ".txt";
                     // ValidateGrid has already rejected a null DataSource. The table is read after
                     // the save call, so the summary matches what was passed to
                     // updateRechnungsNumHIForDates.
@@ -109,7 +114,8 @@ namespace BridaTra
                                 else
                                     columns += row[col].ToString() + "\t";
                             }
-                            outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                            // Only the last separator goes, so empty edge fields keep their column.
+                            outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                         }
                         outputFileData.Flush();
                     }

@@ -35,43 +35,42 @@ namespace BridaTra
 
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
+            // The dialog is disposed once the export is done.
             using (FolderBrowserDialog originFolderDialog = new FolderBrowserDialog())
+            if (originFolderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                if (originFolderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                // The file name is fixed, so each export overwrites the previous one in that
+                // folder.
+                string outputFile = originFolderDialog.SelectedPath + "\\Vergleich_Avis-Gutschrift.txt";
+                DataTable dataForReport = this.dgVariance.DataSource as DataTable;
+                // Returns silently, after the folder was chosen, when no data was bound.
+                if (dataForReport == null)
+                    return;
+                using (StreamWriter outputFileData = File.CreateText(outputFile))
                 {
-                    // The file name is fixed, so each export overwrites the previous one in that
-                    // folder.
-                    string outputFile = originFolderDialog.SelectedPath + "\\Vergleich_Avis-Gutschrift.txt";
-                    DataTable dataForReport = this.dgVariance.DataSource as DataTable;
-                    // Returns silently, after the folder was chosen, when no data was bound.
-                    if (dataForReport == null)
-                        return;
-                    using (StreamWriter outputFileData = File.CreateText(outputFile))
+                    String columns = "";
+                    foreach (DataColumn col in dataForReport.Columns)
                     {
-                        String columns = "";
+                        columns += col.ColumnName + "\t";
+                    }
+                    outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
+                    foreach (DataRow row in dataForReport.Rows)
+                    {
+                        columns = "";
                         foreach (DataColumn col in dataForReport.Columns)
                         {
-                            columns += col.ColumnName + "\t";
+                            // A DBNull in the Datum column is written as an empty field.
+                            if (col.ColumnName.Equals("Datum") && row[col] != DBNull.Value)
+                                columns += ((DateTime)row[col]).ToString("dd.MM.yyyy") + "\t";
+                            else
+                                columns += row[col].ToString() + "\t";
                         }
-                        outputFileData.WriteLine(columns.Trim("\t ".ToCharArray()));
-                        foreach (DataRow row in dataForReport.Rows)
-                        {
-                            columns = "";
-                            foreach (DataColumn col in dataForReport.Columns)
-                            {
-                                // A DBNull in the Datum column is written as an empty field.
-                                if (col.ColumnName.Equals("Datum") && row[col] != DBNull.Value)
-                                    columns += ((DateTime)row[col]).ToString("dd.MM.yyyy") + "\t";
-                                else
-                                    columns += row[col].ToString() + "\t";
-                            }
-                            // Only the last separator goes, so empty edge fields keep their column.
-                            outputFileData.WriteLine(columns.Remove(columns.Length - 1));
-                        }
-                        outputFileData.Flush();
-                        MessageBox.Show("Report Erzeugung abgeschlossen");
-                        this.Close();
+                        // Only the last separator goes, so empty edge fields keep their column.
+                        outputFileData.WriteLine(columns.Remove(columns.Length - 1));
                     }
+                    outputFileData.Flush();
+                    MessageBox.Show("Report Erzeugung abgeschlossen");
+                    this.Close();
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace BridaTra.Tests
             }
             Assert.Equal(new[] { "RechnungsNummer\tSAPNummer\tDatum\tKostenstelle\tNettoSumme\tBruttoSumme", "10000001\t2000000001\t05.03.2024\t150\t100\t119",
                 "10000002\t2000000002\t06.03.2024\t300\t200\t238", "10000003\t2000000003\t07.03.2024\t300\t50\t59.5" }, Report("<today>_period_2024-03-01_2024-03-31.txt"));
-            Assert.Equal(new[] { "CostCenter\tNetHI\tNetALD\tBrutto_HI\tBrutto_ALD\tRechNrHi\tRechNrALD", "300\t200\t0\t238\t0\t7009",
+            Assert.Equal(new[] { "CostCenter\tNetHI\tNetALD\tBrutto_HI\tBrutto_ALD\tRechNrHi\tRechNrALD", "300\t200\t0\t238\t0\t7009\t",
                 "Drararen\t100\t100\t119\t119\t7001\t8001" }, Report("Summary_<today>_period_2024-03-01_2024-03-31.txt"));
             // Only unnumbered invoices with a bank statement date in the period are numbered.
             Assert.Equal(new[] { "7001|8001", "7009|", "|", "5000|" }, new[] { "10000001", "10000002", "10000003", "10000004" }
