@@ -204,19 +204,19 @@ namespace BridaTra
             #endregion
 
             #region Document Date
-            // The culture is German despite the variable name; with an exact pattern it only
-            // affects how digits and separators are read.
-            CultureInfo enGBCulture = CultureInfo.CreateSpecificCulture("de-DE");
-            DateTime parsedDataTime;
+            // With an exact pattern the German culture only affects how digits and separators are
+            // read.
+            CultureInfo germanCulture = CultureInfo.CreateSpecificCulture("de-DE");
+            DateTime parsedDateTime;
             // Two formats are accepted: "dd.MM.yyyy" from recognition and "yyyy-MM-dd" as stored
             // for Access, so records reloaded from the table still validate.
-            if (DateTime.TryParseExact(DocumentDate, "dd.MM.yyyy", enGBCulture, DateTimeStyles.AdjustToUniversal, out parsedDataTime))
+            if (DateTime.TryParseExact(DocumentDate, "dd.MM.yyyy", germanCulture, DateTimeStyles.AdjustToUniversal, out parsedDateTime))
             {
                 ValidDocumentDate = true;
             }
             else
             {
-                if (!DateTime.TryParseExact(DocumentDate, "yyyy-MM-dd", enGBCulture, DateTimeStyles.None, out parsedDataTime))
+                if (!DateTime.TryParseExact(DocumentDate, "yyyy-MM-dd", germanCulture, DateTimeStyles.None, out parsedDateTime))
                 {
                     ValidDocumentDate = false;
                     ValidDocument = false;
@@ -287,21 +287,21 @@ namespace BridaTra
         /// <returns></returns>
         public InvoiceTempData GetInvoiceTempData()
         {
-            InvoiceTempData id = new InvoiceTempData();
+            InvoiceTempData data = new InvoiceTempData();
             // Missing invoice and SAP numbers become the text "null" and a missing sum becomes
             // "0", while other fields become empty strings.
-            id.InvNummer = (InvoiceNumber != null) ? InvoiceNumber : "null";
-            id.Bestellnummer = (OrderNumber != null) ? OrderNumber : "";
-            id.Datum = (DocumentDate != null) ? DocumentDate : "";
-            id.Kostenstelle = (CostCenter != null) ? CostCenter : "";
-            id.SAPNummer = (SAPNumber != null) ? SAPNumber : "null";
-            id.NettoSumme = (SummeNetto != null) ? SummeNetto : "0";
-            id.SourcePath = PDFFilePath;
+            data.InvNummer = (InvoiceNumber != null) ? InvoiceNumber : "null";
+            data.Bestellnummer = (OrderNumber != null) ? OrderNumber : "";
+            data.Datum = (DocumentDate != null) ? DocumentDate : "";
+            data.Kostenstelle = (CostCenter != null) ? CostCenter : "";
+            data.SAPNummer = (SAPNumber != null) ? SAPNumber : "null";
+            data.NettoSumme = (SummeNetto != null) ? SummeNetto : "0";
+            data.SourcePath = PDFFilePath;
 
             // The date is rebuilt as "yyyy-MM-dd" for Access, e.g. "05.03.2021" gives
             // "2021-03-05". With fewer than three parts, or parts that do not parse or form a real
             // date, the raw text is kept.
-            string[] substr = id.Datum.Split('.');
+            string[] substr = data.Datum.Split('.');
             int[] numbers = new int[3];
             if (!(substr.Length < 3))
             {
@@ -310,27 +310,27 @@ namespace BridaTra
                     numbers[0] = Int32.Parse(substr[0].Replace("o", "0").Replace("O", "0"));
                     numbers[1] = Int32.Parse(substr[1].Replace("o", "0").Replace("O", "0"));
                     numbers[2] = Int32.Parse(substr[2].Replace("o", "0").Replace("O", "0"));
-                    id.DatumAccessFormat = new DateTime(numbers[2], numbers[1], numbers[0]).ToString("yyyy-MM-dd");
+                    data.DatumAccessFormat = new DateTime(numbers[2], numbers[1], numbers[0]).ToString("yyyy-MM-dd");
                 }
                 catch (Exception e)
                 {
-                    id.DatumAccessFormat = id.Datum;
+                    data.DatumAccessFormat = data.Datum;
                 }
             }
             else
             {
-                id.DatumAccessFormat = id.Datum;
+                data.DatumAccessFormat = data.Datum;
             }
-            id.Discount = 0;
+            data.Discount = 0;
 
             // The discount lookup is keyed by order number; an order without an entry keeps a
             // discount of 0.
-            if (OCRSettings.settings.discounts.ContainsKey(id.Bestellnummer))
+            if (OCRSettings.settings.discounts.ContainsKey(data.Bestellnummer))
             {
-                id.Discount = OCRSettings.settings.discounts[id.Bestellnummer];
+                data.Discount = OCRSettings.settings.discounts[data.Bestellnummer];
             }
 
-            return id;
+            return data;
         }
 
         /// <summary>
@@ -339,20 +339,20 @@ namespace BridaTra
         /// <returns></returns>
         public InvoiceData GetInvoiceData()
         {
-            InvoiceData id = new InvoiceData();
-            id.InvNummer = InvoiceNumber;
-            id.Bestellnummer = OrderNumber;
-            id.Datum = DocumentDate;
-            id.Kostenstelle = CostCenter;
-            id.SAPNummer = SAPNumber;
+            InvoiceData data = new InvoiceData();
+            data.InvNummer = InvoiceNumber;
+            data.Bestellnummer = OrderNumber;
+            data.Datum = DocumentDate;
+            data.Kostenstelle = CostCenter;
+            data.SAPNummer = SAPNumber;
             // A comma is treated as the decimal mark only when no dot is present. This also
             // rewrites the model's own SummeNetto, not just the returned copy.
             if (SummeNetto.Contains(",") && !SummeNetto.Contains("."))
             {
                 SummeNetto = SummeNetto.Replace(",", ".");
             }
-            id.NettoSumme = SummeNetto;
-            id.NettoSummeDoc = SummeNetto;
+            data.NettoSumme = SummeNetto;
+            data.NettoSummeDoc = SummeNetto;
             // Both "." and "-" are split on, but parts are always read as day, month, year. A
             // "2021-03-05" date gives day 2021, so the DateTime constructor throws and the raw
             // text is kept.
@@ -365,25 +365,25 @@ namespace BridaTra
             numbers[2] = Int32.Parse(substr[2]);
             try
             { 
-                id.DatumAccessFormat = new DateTime(numbers[2],numbers[1],numbers[0]).ToString("yyyy-MM-dd");
+                data.DatumAccessFormat = new DateTime(numbers[2],numbers[1],numbers[0]).ToString("yyyy-MM-dd");
             }
             catch(Exception e)
             {
-                id.DatumAccessFormat = DocumentDate; 
+                data.DatumAccessFormat = DocumentDate; 
             }
                 
-            id.Discount = 0;
+            data.Discount = 0;
 
-            if (OCRSettings.settings.discounts.ContainsKey(id.Bestellnummer))
+            if (OCRSettings.settings.discounts.ContainsKey(data.Bestellnummer))
             {
-                id.Discount = OCRSettings.settings.discounts[id.Bestellnummer];
-                float x = float.Parse(id.NettoSummeDoc, NumberStyles.Number, CultureInfo.InvariantCulture);
+                data.Discount = OCRSettings.settings.discounts[data.Bestellnummer];
+                float x = float.Parse(data.NettoSummeDoc, NumberStyles.Number, CultureInfo.InvariantCulture);
                 // The percentage is taken off the document amount, e.g. 200 with a discount of 10
                 // gives 200 * 0.9 = 180. NettoSummeDoc keeps the undiscounted value; the result is
                 // written with a decimal point like the other amounts.
-                id.NettoSumme = (x * (1.0f - id.Discount / 100.0f)).ToString(CultureInfo.InvariantCulture);
+                data.NettoSumme = (x * (1.0f - data.Discount / 100.0f)).ToString(CultureInfo.InvariantCulture);
             }
-            return id;
+            return data;
         }
 
         /// <summary>
@@ -393,7 +393,6 @@ namespace BridaTra
         public void Process(string filePath)
         {
             PDFFilePath = filePath;
-            string newFileName = Path.GetFileName(filePath);
             string newFileNameWOExt = Path.GetFileNameWithoutExtension(filePath);
             Pdf2Image pdf = new Pdf2Image(filePath);
             // Only single-page PDFs are recognised; others get PageError and return without
@@ -525,10 +524,10 @@ namespace BridaTra
                 {
                     if(arr[1].Replace(" ","").Trim().Length >= OCRSettings.settings.numDigitsSAP)
                     {
-                        string send = arr[1].Replace(" ", "").Trim().Substring(0,OCRSettings.settings.numDigitsSAP);
+                        string sapNumber = arr[1].Replace(" ", "").Trim().Substring(0,OCRSettings.settings.numDigitsSAP);
                         int dummy = 0;
-                        if (Int32.TryParse(send.Substring(0,1), out dummy)){
-                            SAPNumber = send;
+                        if (Int32.TryParse(sapNumber.Substring(0,1), out dummy)){
+                            SAPNumber = sapNumber;
                         }
                     }
                 }

@@ -288,10 +288,9 @@ namespace BridaTra
     public void Process(string filePath)
     {
       this.PDFFilePath = filePath;
-      string fileFullName = Path.GetFileName(filePath);
       string fileShortName = Path.GetFileNameWithoutExtension(filePath);
-      Pdf2Image PdfToImageConvertor = new Pdf2Image(filePath);
-      this.pageCount = PdfToImageConvertor.PageCount;
+      Pdf2Image converter = new Pdf2Image(filePath);
+      this.pageCount = converter.PageCount;
       if (this.pageCount != 1)
       {
         this.OCRRecognition = OCRStatus.PageError;
@@ -300,15 +299,15 @@ namespace BridaTra
       {
         // The PNG is named after the PDF, so two PDFs with the same base name in different folders
         // would write to the same image file.
-        string OutputDocPath = OCRSettings.settings.OutputDocPath + "/" + fileShortName + ".png";
-        PdfToImageConvertor.ConvertPdfPageToImage(OutputDocPath, 1);
-        if (File.Exists(OutputDocPath))
+        string imagePath = OCRSettings.settings.OutputDocPath + "/" + fileShortName + ".png";
+        converter.ConvertPdfPageToImage(imagePath, 1);
+        if (File.Exists(imagePath))
         {
           // Expects the "eng" language data in a relative tessdata folder, resolved against the
           // current working directory.
           using (var tesseract = new TesseractEngine(@"tessdata", "eng", EngineMode.TesseractAndLstm))
           {
-            using (var img = Pix.LoadFromFile(OutputDocPath))
+            using (var img = Pix.LoadFromFile(imagePath))
             {
               using (var page = tesseract.Process(img, PageSegMode.SingleBlock))
               {
@@ -409,10 +408,10 @@ namespace BridaTra
                     // The account number is the first word of the third segment. If that is not
                     // the configured length, the first ten characters of the segment with spaces
                     // removed are used instead.
-                    string[] tokens1 = tokens[2].Split(" ".ToCharArray());
-                    if (this.trimInner(tokens1[0]).Length == OCRSettings.settings.numDigitsSAP)
+                    string[] parts = tokens[2].Split(" ".ToCharArray());
+                    if (this.trimInner(parts[0]).Length == OCRSettings.settings.numDigitsSAP)
                     {
-                      this.SAPNumber = this.trimInner(tokens1[0]);;
+                      this.SAPNumber = this.trimInner(parts[0]);
                     }
                     else
                     {
@@ -441,13 +440,13 @@ namespace BridaTra
                     //CostCenter Number includes - and/or _ because it wasnt define for this Leiterplatten, example:
                     //91008430799999/T10002080888/520-ALD-25
                     string number = tokens[2];
-                    string[] tokens1 = number.Split("-_".ToCharArray());
+                    string[] parts = number.Split("-_".ToCharArray());
                     int numberKosten;
                     // A plain three-digit first part of the third segment is taken directly as the
                     // cost centre.
-                    if (tokens1[0].Trim().Length == 3 && Int32.TryParse(tokens1[0].Trim(), out numberKosten))
+                    if (parts[0].Trim().Length == 3 && Int32.TryParse(parts[0].Trim(), out numberKosten))
                     {
-                      this.CostCenter = tokens1[0].Trim();
+                      this.CostCenter = parts[0].Trim();
                       if (!(OCRSettings.settings.CostCenters.Contains(this.CostCenter)))
                         //Fix mistake typed from OCR 530 can become 630 or 560 can become 660 
                         if (this.CostCenter.Equals("660")) this.CostCenter = "560";
@@ -511,7 +510,7 @@ namespace BridaTra
         // Errors while deleting the PNG are ignored so validation still runs.
         try
         {
-          File.Delete(OutputDocPath);
+          File.Delete(imagePath);
         }
         catch (Exception ex)
         {
@@ -578,47 +577,47 @@ namespace BridaTra
       if (tokens.Length >= 3)
       {
         //SAPNumber
-        string[] tokens1 = tokens[1].Split(" ".ToCharArray());
-        if (tokens1[0].Trim().Length == OCRSettings.settings.numDigitsSAP)
+        string[] parts = tokens[1].Split(" ".ToCharArray());
+        if (parts[0].Trim().Length == OCRSettings.settings.numDigitsSAP)
         {
-          this.SAPNumber = tokens1[0].Trim().Replace("o", "0").Replace("O", "0");
+          this.SAPNumber = parts[0].Trim().Replace("o", "0").Replace("O", "0");
         }
         else
         {
           if (tokens[1].Replace(" ", "").Trim().Length > OCRSettings.settings.numDigitsSAP)
           {
-            string test = tokens[1].Replace(" ", "").Trim().Substring(0, OCRSettings.settings.numDigitsSAP);
-            int x = 0;
-            if (Int32.TryParse(test.Substring(0, 1), out x))
+            string sapNumber = tokens[1].Replace(" ", "").Trim().Substring(0, OCRSettings.settings.numDigitsSAP);
+            int firstDigit = 0;
+            if (Int32.TryParse(sapNumber.Substring(0, 1), out firstDigit))
             {
-              this.SAPNumber = test;
+              this.SAPNumber = sapNumber;
             }
           }
         }
-        tokens1 = tokens[2].Split("-—".ToCharArray());
-        if (this.trimInner(tokens1[0]).Length == OCRSettings.settings.numDigitsCostCenter)
+        parts = tokens[2].Split("-—".ToCharArray());
+        if (this.trimInner(parts[0]).Length == OCRSettings.settings.numDigitsCostCenter)
         {
           if (this.CostCenter == null || this.CostCenter.Equals(""))
           {
             // Fixes s/5 and s/3 confusions that OCR makes in cost-centre digits.
-            this.CostCenter = this.trimInner(tokens1[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
+            this.CostCenter = this.trimInner(parts[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
           }
         }
         else
         {
-          tokens1 = tokens[3].Split("-—".ToCharArray());
-          if (this.trimInner(tokens1[0]).Length == OCRSettings.settings.numDigitsCostCenter)
+          parts = tokens[3].Split("-—".ToCharArray());
+          if (this.trimInner(parts[0]).Length == OCRSettings.settings.numDigitsCostCenter)
           {
             if (this.CostCenter == null || this.CostCenter.Equals(""))
-              this.CostCenter = this.trimInner(tokens1[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
+              this.CostCenter = this.trimInner(parts[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
           }
           else
           {
-            tokens1 = tokens[4].Split("-—".ToCharArray());
-            if (this.trimInner(tokens1[0]).Length == OCRSettings.settings.numDigitsCostCenter)
+            parts = tokens[4].Split("-—".ToCharArray());
+            if (this.trimInner(parts[0]).Length == OCRSettings.settings.numDigitsCostCenter)
             {
               if (this.CostCenter == null || this.CostCenter.Equals(""))
-                this.CostCenter = this.trimInner(tokens1[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
+                this.CostCenter = this.trimInner(parts[0]).Replace("5s", "56").Replace("s6", "56").Replace("o", "0").Replace("s3", "53");
             }
           }
         }
@@ -724,15 +723,15 @@ namespace BridaTra
     private String trimInner(string text)
     {
       text = text.Trim();
-      String text1 = "";
+      String trimmed = "";
       foreach (Char c in text.ToCharArray())
       {
         if (!c.Equals(' '))
         {
-          text1 += c.ToString();
+          trimmed += c.ToString();
         }
       }
-      return text1;
+      return trimmed;
     }
     /// <summary>
     /// Collects text from the label through up to five lines; the fifth newline ends the block.
