@@ -183,7 +183,6 @@ namespace BridaTra
             // Parts split on dots are reversed, so "DD.MM.YYYY" becomes "YYYY_MM_DD" for a file
             // name that sorts by date. With fewer than three parts, AvisDate is used unchanged.
             string[] tmpLBDate = gDoc.AvisDate.Split(".".ToCharArray());
-            strLBDate = gDoc.AvisDate;
             if (tmpLBDate.Length >= 3)
             {
                 strLBDate = tmpLBDate[2] + "_" + tmpLBDate[1] + "_" + tmpLBDate[0];
@@ -215,15 +214,15 @@ namespace BridaTra
             SetPrgStatus("Processing " + prgBarOcr.Value.ToString() + " of " + prgBarOcr.Maximum.ToString());
         }
 
-        private void SetPrgStatus(string str1)
+        private void SetPrgStatus(string text)
         {
-            lblPrgStatus.Text = str1;
+            lblPrgStatus.Text = text;
             lblPrgStatus.Update();
         }
 
-        private void SetStatus(string str1)
+        private void SetStatus(string text)
         {
-            lblStatus.Text = str1;
+            lblStatus.Text = text;
             lblStatus.Update();
         }
 
@@ -375,7 +374,7 @@ namespace BridaTra
             {
                 // Booked numbers are joined with commas and the trailing one is trimmed, so "A,B,"
                 // becomes "A,B". With nothing booked, no query runs and no views open.
-                avisAllNumbers = avisAllNumbers + docB.AvisNumber.ToString() + ",";
+                avisAllNumbers = avisAllNumbers + docB.AvisNumber + ",";
             }
             AccessDbConnector AccessObj = new AccessDbConnector();
             AccessObj.ConnectToDatabase();
@@ -468,14 +467,14 @@ namespace BridaTra
 
         private void pageToolStripTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 int page;
 
                 e.Handled = true;
 
-                // (char)13 is Enter. A page outside 1..PageCount, or text that is not a number,
-                // puts the current page back in the box.
+                // A page outside 1..PageCount, or text that is not a number, puts the current page
+                // back in the box.
                 if (int.TryParse(this.pageToolStripTextBox.Text, out page) && page > 0 && page <= this.pdfImageBox.PageCount)
                 {
                     this.pdfImageBox.CurrentPage = page;
