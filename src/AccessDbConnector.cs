@@ -176,9 +176,9 @@ namespace BridaTra
                 cmd.Parameters.AddWithValue("@Aviswert", NumericParameter(bookData.Transfersumme));
                 cmd.Parameters.AddWithValue("@RechnungsNummer", TextParameter(bookData.RechnungsNummerHI));
                 cmd.CommandText = sql;
-                int sum = cmd.ExecuteNonQuery();
+                int updated = cmd.ExecuteNonQuery();
                 cmd.Parameters.Clear();
-                if (sum > 0) {
+                if (updated > 0) {
                     cmd.CommandText = "update Bookings set InvoiceUpdated = true where ID = "+i;
                     cmd.ExecuteNonQuery();
                 }
@@ -407,7 +407,7 @@ namespace BridaTra
                
                 cmd.CommandText = "insert into Invoices(SAPNummer, Datum, Bestellnummer, Kostenstelle,NettoSumme ,Avisnummer ,Kontoauszug , Aviswert , RechnungNrHI, RechnungsNummer) values (?,?,?,?,?,?,?,?,?,?)";
             }
-            int i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             con.Close();
         
         }
@@ -440,7 +440,7 @@ namespace BridaTra
             {
                 cmd.CommandText = "insert into Invoices(SAPNummer, Datum, Bestellnummer, Kostenstelle,NettoSumme ,Avisnummer ,Kontoauszug , Aviswert , RechnungNrHI,Discount,NettoSummeDoc, RechnungsNummer) values (?,?,?,?,?,?,?,?,?,?,?,?)";
             }
-            int i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             con.Close();
 
         }
@@ -649,7 +649,7 @@ namespace BridaTra
 
           
 
-           int i= cmd.ExecuteNonQuery();
+           cmd.ExecuteNonQuery();
            con.Close();
 
 
@@ -797,9 +797,9 @@ namespace BridaTra
             cmd.Connection = con;
             cmd.CommandText = "Select ID,AvisNummer,RechnungsNummer,Datum,Avissumme,Kontoauszug,InvoiceUpdated from Bookings where InvoiceUpdated = false";
             System.Data.OleDb.OleDbDataAdapter adapter = new System.Data.OleDb.OleDbDataAdapter(cmd);
-            DataTable currInvoiceTable = new DataTable();
-            adapter.Fill(currInvoiceTable);
-            foreach (DataRow row in currInvoiceTable.Rows)
+            DataTable bookingTable = new DataTable();
+            adapter.Fill(bookingTable);
+            foreach (DataRow row in bookingTable.Rows)
             {
                 double transSum = double.Parse(row["Avissumme"].ToString().Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                 //Set Invoice Data from booking data
@@ -808,13 +808,13 @@ namespace BridaTra
                 cmd.CommandText = "update Invoices set Avisnummer = " + row["AvisNummer"] + ", Aviswert = " + transSum.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", Kontoauszug = ? where RechnungsNummer = ?";
 
 
-                System.Data.OleDb.OleDbParameterCollection prop = cmd.Parameters;
-                prop.Add(new System.Data.OleDb.OleDbParameter("@Kontoauszug", System.Data.OleDb.OleDbType.Date)).Value
+                System.Data.OleDb.OleDbParameterCollection parameters = cmd.Parameters;
+                parameters.Add(new System.Data.OleDb.OleDbParameter("@Kontoauszug", System.Data.OleDb.OleDbType.Date)).Value
                     = row["Kontoauszug"];
-                prop.AddWithValue("@RechnungsNummer", row["RechnungsNummer"].ToString());
+                parameters.AddWithValue("@RechnungsNummer", row["RechnungsNummer"].ToString());
 
-                int b = cmd.ExecuteNonQuery();
-                if (b > 0)
+                int updated = cmd.ExecuteNonQuery();
+                if (updated > 0)
                 {
                     cmd.CommandText = "update Bookings set InvoiceUpdated = true where ID = " + row["ID"];
                     cmd.ExecuteNonQuery();
@@ -826,7 +826,7 @@ namespace BridaTra
         }
 
         public DataTable getBookingsNotSyncInvoice() {
-            DataTable currInvoiceTable = new DataTable();
+            DataTable bookingTable = new DataTable();
             if (con.State == System.Data.ConnectionState.Closed)
                 con.Open();
             System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand();
@@ -834,9 +834,9 @@ namespace BridaTra
             cmd.CommandText = "Select ID,AvisNummer,RechnungsNummer,Datum,Avissumme,InvoiceUpdated from Bookings where InvoiceUpdated = false";
             System.Data.OleDb.OleDbDataAdapter adapter = new System.Data.OleDb.OleDbDataAdapter(cmd);
             
-            adapter.Fill(currInvoiceTable);
+            adapter.Fill(bookingTable);
             con.Close();
-            return currInvoiceTable;
+            return bookingTable;
         }
 
         public void UpdateKontauszug(DateTime date, string avisNummer)
@@ -884,7 +884,7 @@ namespace BridaTra
                 parameters.Add(new System.Data.OleDb.OleDbParameter("@InvoiceDate", (object)invoiceDate ?? System.DBNull.Value));
                 cmd.CommandText = "insert into IBLBuchung(SchuldnerKS, EmpfaengerKS, Amount, Rechnungsnummer,InvoiceDate) values (?,?,?,?,?)";
             }
-            int i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             con.Close();
         }
 
@@ -1017,8 +1017,8 @@ namespace BridaTra
             cmd.Connection = con;
             cmd.Parameters.AddWithValue("@CostCenter", costcenter ?? "");
             cmd.CommandText = "Select count(*) from InvoiceInternalMap where Year = " + year + " and month = " + month + " and costcenter = ?";
-            int id = (int)cmd.ExecuteScalar();
-            if (id == 0)
+            int count = (int)cmd.ExecuteScalar();
+            if (count == 0)
             {
                 if (costcenter.Equals("ALD"))
                 {
