@@ -383,43 +383,43 @@ namespace BridaTra
                                 //Get Avis Invoice Data
                                 using (StringReader reader = new StringReader(text))
                                 {
-                                    string temp = string.Empty;
+                                    string line = string.Empty;
                                     // Known OCR spellings of the table header, used when the regex
                                     // below does not match.
                                     string[] indicator = new string[] { "beleg datum", "be1eg datum", "beteg datum", "be-leg datum" };
                                     do
                                     {
-                                        temp = reader.ReadLine();
-                                        if (temp == null)
+                                        line = reader.ReadLine();
+                                        if (line == null)
                                         {
                                             break;
                                         }
 
-                                        temp = temp.Trim();
-                                        temp = temp.ToLowerInvariant();
+                                        line = line.Trim();
+                                        line = line.ToLowerInvariant();
                                         int index = -1;
                                         // Matches "be?..g" followed by a word ending in m, such as
                                         // "beleg datum" or the misread "beteg datum". The
                                         // hyphenated form is accepted here, but the index is taken
                                         // from the first pattern.
-                                        if (Regex.IsMatch(temp, @"\bbe\w+g\s\S+m") || Regex.IsMatch(temp, @"\bbe-\w+g\s\S+m"))
+                                        if (Regex.IsMatch(line, @"\bbe\w+g\s\S+m") || Regex.IsMatch(line, @"\bbe-\w+g\s\S+m"))
                                         {
-                                            Match m = Regex.Match(temp, @"\bbe\w+g\s\S+m");
+                                            Match m = Regex.Match(line, @"\bbe\w+g\s\S+m");
                                             index = m.Index;
                                         }
                                         else
-                                            index = findIndexOf(indicator, temp);
+                                            index = findIndexOf(indicator, line);
 
                                         if( index >= 0 )
                                         {
                                             // Rows start on the line after the header. Reading
                                             // continues until a carry-over or total line appears,
                                             // or the text ends.
-                                            temp = reader.ReadLine();
+                                            line = reader.ReadLine();
                                             bool skip = false;
-                                            while (temp != null)
+                                            while (line != null)
                                             {
-                                                string[] tokens = temp.Split(" ".ToCharArray());
+                                                string[] tokens = line.Split(" ".ToCharArray());
                                                 string amt = "";
                                                 int amtindex = -1;
                                                 // Only lines with at least 6 tokens are treated as
@@ -445,32 +445,32 @@ namespace BridaTra
                                                         amtindex = AvisTable.Rows.Count - 1;
 
                                                         //check for amount in the following line
-                                                        temp = reader.ReadLine();
-                                                        if (temp != null)
+                                                        line = reader.ReadLine();
+                                                        if (line != null)
                                                         {
-                                                            string[] amttokens = temp.Split("/".ToCharArray());
+                                                            string[] amttokens = line.Split("/".ToCharArray());
                                                             if (amttokens.Length == 2)
                                                             {
-                                                                string temp1 = fixDots(amttokens[1].Replace(" ", "").Replace("EUR", ""));
-                                                                dr["amount1"] = temp1;
+                                                                string nextAmount = fixDots(amttokens[1].Replace(" ", "").Replace("EUR", ""));
+                                                                dr["amount1"] = nextAmount;
                                                             }
                                                         }
                                                     }
                                                 }
 
-                                                temp = reader.ReadLine();
+                                                line = reader.ReadLine();
                                                 // Both "Übertrag" spellings end the table on this
                                                 // page. The "Gesamt" lines end it for the whole
                                                 // advice.
-                                                if (temp == null || temp.Contains("Übertrag") || temp.Contains("Ubertrag") || temp.Contains("Gesamt-Summe") || temp.Contains("Gesamt—Summe") || (temp.Contains("Gesamt~Summe") && skip))
+                                                if (line == null || line.Contains("Übertrag") || line.Contains("Ubertrag") || line.Contains("Gesamt-Summe") || line.Contains("Gesamt—Summe") || (line.Contains("Gesamt~Summe") && skip))
                                                 {
-                                                    if (temp != null && temp.Contains("Gesamt"))
+                                                    if (line != null && line.Contains("Gesamt"))
                                                     {
-                                                        string name = OCRSettings.settings.OutputDocPath + "/" + "Summary.txt";
-                                                        while (temp.Contains("  "))
-                                                            temp = temp.Replace("  ", " ");
+                                                        string summaryFile = OCRSettings.settings.OutputDocPath + "/" + "Summary.txt";
+                                                        while (line.Contains("  "))
+                                                            line = line.Replace("  ", " ");
 
-                                                        string[] gesTokens = temp.Split(" ".ToCharArray());
+                                                        string[] gesTokens = line.Split(" ".ToCharArray());
 
                                                         // Takes the token before "EUR" as the total. If
                                                         // several "EUR" tokens occur, the last one wins.
@@ -491,15 +491,15 @@ namespace BridaTra
 
                                                         // Appends every total line to Summary.txt in the
                                                         // output folder together with the advice number.
-                                                        using (StreamWriter sw = File.AppendText(name))
+                                                        using (StreamWriter sw = File.AppendText(summaryFile))
                                                         {
-                                                            sw.WriteLine(avisnumber + "\t" + temp);
+                                                            sw.WriteLine(avisnumber + "\t" + line);
                                                             sw.Flush();
                                                         }
-                                                        // Setting temp to null ends the outer line loop too,
+                                                        // Setting line to null ends the outer line loop too,
                                                         // so nothing after the total on this page is
                                                         // scanned.
-                                                        temp = null;
+                                                        line = null;
                                                     }
                                                     break;
                                                 }
@@ -513,7 +513,7 @@ namespace BridaTra
                                                     // smaller.
                                                     if (amount > 10000)  //Amount is not NOT recognised in tesseract, Possibly Rs. is the text
                                                     {
-                                                        string[] tokens1 = temp.Split("/".ToCharArray());
+                                                        string[] tokens1 = line.Split("/".ToCharArray());
 
                                                         if (tokens1.Length >= 2)
                                                         {
@@ -540,7 +540,7 @@ namespace BridaTra
                                                 }
                                             }
                                         }
-                                    } while (temp != null);
+                                    } while (line != null);
                                 }
                             }
                         }

@@ -177,9 +177,9 @@ namespace BridaTra
             String fileName = Path.GetFileName(filePath);
             String filenamewothext = Path.GetFileNameWithoutExtension(filePath);
 
-            Pdf2Image info = new Pdf2Image(filePath);
+            Pdf2Image converter = new Pdf2Image(filePath);
 
-            pageCount = info.PageCount;
+            pageCount = converter.PageCount;
 
             string avisNum = "";
             string avisDate = "";
@@ -199,7 +199,7 @@ namespace BridaTra
                 // Each page becomes a PNG in the output folder named after the PDF and the 1-based
                 // page number, and is deleted after recognition.
                 string outfile = OCRSettings.settings.OutputDocPath + "/" + filenamewothext + "_Page" + (pgno + 1) + ".png";
-                info.ConvertPdfPageToImage(outfile, (pgno + 1));
+                converter.ConvertPdfPageToImage(outfile, (pgno + 1));
                 
                 if (File.Exists(outfile))
                 {
