@@ -77,15 +77,15 @@ namespace BridaTra
                 }
                 Directory.CreateDirectory(strWorkFolder);
 
-                Pdf2Image obj = new Pdf2Image(fileName);
-                int intCounter = obj.PageCount;
+                Pdf2Image converter = new Pdf2Image(fileName);
+                int intCounter = converter.PageCount;
                 if (blnGutschrift)
                 {
                     //only one page will be processed for gutschrift
                     if (intCounter == 1)
                     {
                         string strPageOut = strWorkFolder + "/" + strFileNameWithoutPath + @".png";
-                        obj.ConvertPdfPageToImage(strPageOut, 1);
+                        converter.ConvertPdfPageToImage(strPageOut, 1);
                         if (File.Exists(strPageOut))
                         {
                             // "tessdata" is a relative path, so it resolves against the current
@@ -226,7 +226,7 @@ namespace BridaTra
                     for (int counter = 0; counter < intCounter; counter++)
                     {
                         string strPageOut = strWorkFolder + "/" + strFileNameWithoutPath + @"_Page" + (counter + 1).ToString() + ".png";
-                        obj.ConvertPdfPageToImage(strPageOut, counter + 1);
+                        converter.ConvertPdfPageToImage(strPageOut, counter + 1);
                         if (File.Exists(strPageOut))
                         {
                             using (TesseractEngine objOcr = new TesseractEngine(@"tessdata", "eng", EngineMode.Default))
@@ -338,9 +338,9 @@ namespace BridaTra
         {
             string txt = text.ToLowerInvariant();
             // The variants cover the letter l read as 1 and the hyphen read as an em dash.
-            string[] arrray = new string[] { "beleg—nr", "beleg-nr", "be1eg—nr", "be1eg-nr" };
+            string[] keywords = new string[] { "beleg—nr", "beleg-nr", "be1eg—nr", "be1eg-nr" };
 
-            int intIndex = findIndexOf(arrray, txt);
+            int intIndex = findIndexOf(keywords, txt);
             if (intIndex >= 0)
             {
                 string ret = "";
@@ -360,12 +360,12 @@ namespace BridaTra
         private string GetSummeNetto(string text)
         {
             string txt = text.ToLowerInvariant();
-            string[] arrray = new string[] { "summe netto", "summe nett0" };
+            string[] keywords = new string[] { "summe netto", "summe nett0" };
             // The text is cleaned again, so doubled spaces inside the label cannot hide the
             // keyword.
             txt = CleanText(txt);
 
-            int intIndex = findIndexOf(arrray, txt);
+            int intIndex = findIndexOf(keywords, txt);
             if (intIndex >= 0)
             {
                 string ret = "";
@@ -424,9 +424,9 @@ namespace BridaTra
         private string GetSAPNumber(string text)
         {
             string txt = text.ToLowerInvariant();
-            string[] arrray = new string[] { "blatt", "b1att", "biatt" };
+            string[] keywords = new string[] { "blatt", "b1att", "biatt" };
 
-            int intIndex = findIndexOf(arrray, txt);
+            int intIndex = findIndexOf(keywords, txt);
             if (intIndex >= 0)
             {
                 string ret = "";
@@ -454,10 +454,10 @@ namespace BridaTra
         {
             string txt = text.ToLowerInvariant();
             // "rechnungsn" also catches the keyword when no dash follows it.
-            string[] arrray = new string[] { "rechnungs-", "rechnungs—", "rechnungsn" };
+            string[] keywords = new string[] { "rechnungs-", "rechnungs—", "rechnungsn" };
 
 
-            int intIndex = findIndexOf(arrray, txt);
+            int intIndex = findIndexOf(keywords, txt);
             if (intIndex >= 0)
             {
                 string ret = "";
@@ -526,10 +526,10 @@ namespace BridaTra
             string txt = text.ToLowerInvariant();
             // "besten" is listed first, so under the first-match rule it takes precedence over the
             // later spellings.
-            string[] arrray = new string[] { "besten", "besteii", "besteli", "besteil", "beste1l", "beste11", "bestel1", "bestei1", "beste1i", "bestell" };
+            string[] keywords = new string[] { "besten", "besteii", "besteli", "besteil", "beste1l", "beste11", "bestel1", "bestei1", "beste1i", "bestell" };
 
 
-            int intIndex = findIndexOf(arrray, txt);
+            int intIndex = findIndexOf(keywords, txt);
             if (intIndex < 0)
                 return null;
 

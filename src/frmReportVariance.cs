@@ -36,12 +36,12 @@ namespace BridaTra
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
             // The dialog is disposed once the export is done.
-            using (FolderBrowserDialog originFolderDialog = new FolderBrowserDialog())
-            if (originFolderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (FolderBrowserDialog outputFolderDialog = new FolderBrowserDialog())
+            if (outputFolderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // The file name is fixed, so each export overwrites the previous one in that
                 // folder.
-                string outputFile = originFolderDialog.SelectedPath + "\\Vergleich_Avis-Gutschrift.txt";
+                string outputFile = outputFolderDialog.SelectedPath + "\\Vergleich_Avis-Gutschrift.txt";
                 DataTable dataForReport = this.dgVariance.DataSource as DataTable;
                 // Returns silently, after the folder was chosen, when no data was bound.
                 if (dataForReport == null)
