@@ -13,7 +13,7 @@ using Xunit;
 namespace BridaTra.Tests
 {
     /// <summary>
-    /// The database jobs (jobs 4-16 of the plan) on a fresh database from src/schema.sql, through the
+    /// The database work on a fresh database from src/schema.sql, through the
     /// System.Data.OleDb stand-in: the report forms through their buttons, the rest through the
     /// connector and the models.
     /// </summary>
