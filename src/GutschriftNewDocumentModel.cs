@@ -681,7 +681,7 @@ namespace BridaTra
       if (nIndx >= 0)
       {
         nIndx += 1;
-        string SummeNetto = "";
+        string netto = "";
         while (nIndx < Lowercase.Length)
         {
 
@@ -689,12 +689,12 @@ namespace BridaTra
           string c = Lowercase.Substring(nIndx++, 1);
           if (c == Environment.NewLine || c.Equals("\n"))
           {
-            return SummeNetto.Replace(" ,", ",").Replace(", ", ",");
+            return netto.Replace(" ,", ",").Replace(", ", ",");
           }
           else
-            SummeNetto += c;
+            netto += c;
         }
-        return SummeNetto.Replace(" ,", ",").Replace(", ", ",");
+        return netto.Replace(" ,", ",").Replace(", ", ",");
       }
       else
         return null;
@@ -753,7 +753,7 @@ namespace BridaTra
 
       if (nIndx >= 0)
       {
-        string SAPNumber = "";
+        string sapnummer = "";
         int iNewLineCount = 0;
         while (nIndx < Lowercase.Length)
         {
@@ -762,12 +762,12 @@ namespace BridaTra
           string c = Lowercase.Substring(nIndx++, 1);
           if (c == Environment.NewLine || c.Equals("\n"))
           {
-            if (iNewLineCount == 4) return SAPNumber;
+            if (iNewLineCount == 4) return sapnummer;
             iNewLineCount++;
           }
-          SAPNumber += c;
+          sapnummer += c;
         }
-        return SAPNumber;
+        return sapnummer;
       }
       else
         return null;
@@ -781,7 +781,7 @@ namespace BridaTra
 
       if (nIndx >= 0)
       {
-        string SAPNumber = "";
+        string sapnummer = "";
         int iNewLineCount = 0;
         while (nIndx < Lowercase.Length)
         {
@@ -790,14 +790,14 @@ namespace BridaTra
           string c = Lowercase.Substring(nIndx++, 1);
           if (c == Environment.NewLine || c.Equals("\n"))
           {
-            if (iNewLineCount == 4) return SAPNumber;
+            if (iNewLineCount == 4) return sapnummer;
             iNewLineCount++;
           }
 
-          SAPNumber += c;
+          sapnummer += c;
 
         }
-        return SAPNumber;
+        return sapnummer;
       }
       else
         return null;
